@@ -1,0 +1,51 @@
+using UnityEngine;
+using RCLocalization;
+
+public class PrepBuff5Ability : PassiveAbility {
+    private const int DmgBonusMin = 2;
+    private const int DmgBonusMax = 5;
+    private const int ArmorBonus = 1;
+    private const int HealthBonus = 4;
+
+    public PrepBuff5Ability(UnitInfo ui)
+        : base()
+    {
+		Init(null, null, ui);
+    }
+
+    private PrepBuff5Ability() : base()
+    {
+    }
+
+    override public void Init(BaseTile t = null, BaseUnit u = null, UnitInfo ui = null)
+    {
+        BattlesToLast = 1;
+        abilityName = RCLocalization.RCLocalizationInput.Ability_Passive_PrepBuff5;
+
+        if (ui.Health.GetValue() < ui.Health.GetBaseValue() + HealthBonus)
+        {
+            ui.Health.SetValue(ui.Health.GetValue() + HealthBonus);
+        }
+        ui.normalAttack.UpdateDamageManually(ui.normalAttack.GetMinDamage() + DmgBonusMin, ui.normalAttack.GetMaxDamage() + DmgBonusMax);
+    }
+
+    public override void OnTeamTurnStart(BaseTile t)
+    {
+        t.GetUnit().Armor.Add(ArmorBonus);
+        base.OnTeamTurnStart(t);
+    }
+
+    public override void OnBuffRemoved(UnitInfo unit)
+    {
+        if (unit.Health.GetValue() > unit.Health.GetBaseValue())
+        {
+            unit.Health.Reset();
+            unit.normalAttack.UpdateDamageManually(unit.normalAttack.GetMinDamage() - DmgBonusMin, unit.normalAttack.GetMaxDamage() - DmgBonusMax);
+        }
+    }
+
+    public static PrepBuff5Ability empty()
+    {
+        return new PrepBuff5Ability();
+    }
+}

@@ -1,0 +1,21 @@
+using UnityEngine;
+using RCLocalization;
+
+public class StunnedAbility : PassiveAbility {
+    public StunnedAbility()
+        : base()
+    {
+		Init ();
+    }
+
+    override public void Init(BaseTile t = null, BaseUnit u = null, UnitInfo ui = null) {
+		TurnsToLast = 2;
+        abilityName = RCLocalization.RCLocalizationInput.Ability_Passive_Stunned;
+    }
+
+	public override void OnTeamTurnStart (BaseTile t) {
+		t.GetUnit ().EndUnitTurn ();
+		base.OnTeamTurnStart (t);
+	}
+
+}

@@ -1,0 +1,30 @@
+using UnityEngine;
+
+public class ZoomGUI : MonoBehaviour
+{
+    private Transform myTrans;
+    private Vector3 originalScale;
+
+    void Awake()
+    {
+        myTrans = transform;
+        originalScale = myTrans.localScale;
+    }
+
+    void Start ()
+    {
+        if (Singleton<CameraController>.instance)
+        {
+            Singleton<CameraController>.instance.ZoomEvent += instance_ZoomEvent;
+        }
+        else
+        {
+            Debug.LogError("Missing an instance of CameraController in scene!");
+        }
+	}
+
+    public void instance_ZoomEvent(float zoom)
+    {
+        transform.localScale = originalScale * zoom;
+    }
+}

@@ -1,0 +1,17 @@
+using UnityEngine;
+
+public class GoToStore : MonoBehaviour {
+	
+	private void Start () {
+		Singleton<TouchEventHandler>.instance.TouchEvent += TouchHandler;
+
+	}
+	
+	private void TouchHandler (TouchGesture touchGesture) {
+		
+		if (gameObject == touchGesture.gameObject &&  touchGesture.gestureType == GestureType.Tap) {
+			AudioManager.Play(AudioName.Effects_Button);
+			StoreManager.SwitchToStorePage();
+		}
+	}
+}

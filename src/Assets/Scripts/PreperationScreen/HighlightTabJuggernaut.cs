@@ -1,0 +1,19 @@
+using UnityEngine;
+
+public class HighlightTabJuggernaut : MonoBehaviour {
+	
+	private void Start () {
+		Singleton<TouchEventHandler>.instance.TouchEvent += TouchHandler;
+		
+	}
+	
+	private void TouchHandler (TouchGesture touchGesture) {
+		
+		if (gameObject == touchGesture.gameObject &&  touchGesture.gestureType == GestureType.Tap) {
+			AudioManager.Play(AudioName.Effects_Button);
+			HighlightHeroTabsManager.HighlightTabJuggernaut();
+			HeroManagerPro.instance.selectedTab = UnitInfo.UnitType.Juggernaut;
+		}
+		
+	}
+}

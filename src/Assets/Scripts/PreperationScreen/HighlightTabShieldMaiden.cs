@@ -1,0 +1,18 @@
+using UnityEngine;
+
+public class HighlightTabShieldMaiden : MonoBehaviour {
+
+	private void Start () {
+		Singleton<TouchEventHandler>.instance.TouchEvent += TouchHandler;
+
+	}
+	
+	private void TouchHandler (TouchGesture touchGesture) {
+
+		if (gameObject == touchGesture.gameObject &&  touchGesture.gestureType == GestureType.Tap) {
+			AudioManager.Play(AudioName.Effects_Button);
+			HighlightHeroTabsManager.HighlightTabShieldMaiden();
+			HeroManagerPro.instance.selectedTab = UnitInfo.UnitType.ShieldMaiden;
+		}
+	}
+}

@@ -1,0 +1,20 @@
+using UnityEngine;
+
+public class HighlightTabWarBringer : MonoBehaviour {
+
+	private void Start () {
+		Singleton<TouchEventHandler>.instance.TouchEvent += TouchHandler;
+
+	}
+	
+	private void TouchHandler (TouchGesture touchGesture) {
+
+
+		if (gameObject == touchGesture.gameObject &&  touchGesture.gestureType == GestureType.Tap) {
+			AudioManager.Play(AudioName.Effects_Button);
+			HighlightHeroTabsManager.HighlightTabWarBringer();
+			HeroManagerPro.instance.selectedTab = UnitInfo.UnitType.WarBringer;
+
+		}
+	}
+}

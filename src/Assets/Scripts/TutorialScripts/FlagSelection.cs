@@ -1,0 +1,40 @@
+using UnityEngine;
+
+public class FlagSelection : MonoBehaviour {
+
+    public enum Language
+    {
+        DK,
+        UK
+    }
+
+    public Language thisLanguage;
+
+	// Use this for initialization
+	void Start () {
+
+        Singleton<TouchEventHandler>.instance.lockCamera = true;
+
+        Singleton<TouchEventHandler>.instance.TouchEvent += new TouchEventHandler.OnTouchEvent(Click);
+	}
+
+    void Click(TouchGesture touchGesture)
+    {
+        if (touchGesture.gameObject == gameObject)
+        {
+            int lang = 0;
+
+            if (thisLanguage == Language.DK)
+            {
+                lang = 1;
+            }
+            
+            RCLocalization.SetCurrentLanguage((RCLocalization.LocalizationLanguage)lang);
+            Camera.main.cullingMask = 1024;
+            Application.LoadLevel("Tutorial");
+        }
+
+
+    }
+
+}

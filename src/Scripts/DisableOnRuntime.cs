@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class DisableOnRuntime : MonoBehaviour {
+
+	void Start () {
+		this.gameObject.SetActive(false);
+	}
+}
