@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using RCLocalization;
+using static RCLocalization;
 
 public class InterceptedAbility : PassiveAbility {
     private BaseUnit ShieldMaiden;

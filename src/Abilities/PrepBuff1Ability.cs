@@ -1,5 +1,5 @@
 using UnityEngine;
-using RCLocalization;
+using static RCLocalization;
 
 public class PrepBuff1Ability : PassiveAbility {
     private const int DmgBonusMin = 1;

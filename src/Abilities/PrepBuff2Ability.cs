@@ -1,5 +1,5 @@
 using UnityEngine;
-using RCLocalization;
+using static RCLocalization;
 
 public class PrepBuff2Ability : PassiveAbility {
     private const int DmgBonusMin = 1;

@@ -1,6 +1,6 @@
 using System;
 using UnityEngine;
-using RCLocalization;
+using static RCLocalization;
 
 public class ShopDamagePlus_1_2 : PassiveAbility {
     private const int DmgBonusMin = 1;

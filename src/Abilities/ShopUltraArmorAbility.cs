@@ -1,5 +1,5 @@
 using UnityEngine;
-using RCLocalization;
+using static RCLocalization;
 
 public class ShopUltraArmorAbility : PassiveAbility {
     public ShopUltraArmorAbility()

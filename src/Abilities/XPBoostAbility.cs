@@ -1,6 +1,6 @@
 using System;
 using UnityEngine;
-using RCLocalization;
+using static RCLocalization;
 
 public class XPBoostAbility : PassiveAbility {
 

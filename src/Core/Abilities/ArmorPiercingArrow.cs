@@ -44,7 +44,7 @@ public class ArmorPiercingArrow : ActiveAbility {
 
         AbilityAnimations.PushCharacterAnimation(from.GetUnit(), "attack");
         AbilityAnimations.PushSleepAnimation(1.0f);
-		if( user.unitInfo.type == UnitInfo.Type.Archer) {
+		if( user.unitInfo.type == UnitInfo.UnitType.Archer) {
 	        AbilityAnimations.PushProjectileAnimation(from.GetUnit(), target.GetUnit(), "arrow", 0.2f);
 	        AbilityAnimations.PushSleepAnimation(0.2f);
 	        AbilityAnimations.PushSoundAnimation(target.GetUnit(), AudioName.Archer_ArrowHit);

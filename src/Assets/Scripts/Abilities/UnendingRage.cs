@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using RCLocalization;
+using static RCLocalization;
 
 public class UnendingRage : ActiveAbility {
 
@@ -14,14 +14,12 @@ public class UnendingRage : ActiveAbility {
     }
 
     public UnendingRage(BaseTile t, BaseUnit u)
-        : base(t, u)
     {
 		Init (t, u, null);
 
     }
 
     public UnendingRage(UnitInfo u)
-        : base(u)
     {
 		Init (null, null, u);
 

@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using RCLocalization;
+using static RCLocalization;
 
 public class Whirlwind : ActiveAbility {
 
@@ -15,13 +15,11 @@ public class Whirlwind : ActiveAbility {
     }
 
     public Whirlwind(BaseTile t, BaseUnit u)
-        : base(t, u)
     {
         Init(t, u, null);
     }
 
     public Whirlwind(UnitInfo u)
-        : base(u)
     {
         Init(null, null, u);
     }

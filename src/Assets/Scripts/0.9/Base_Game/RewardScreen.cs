@@ -54,7 +54,7 @@ public class RewardScreen : Singleton<RewardScreen>
         goBannerLabel.transform.localPosition += Vector3.up * (Camera.main.orthographicSize / 4);
         uiBannerLabel = goBannerLabel.AddComponent<UILabel>();
         uiBannerLabel.font = uiFont;
-        uiBannerLabel.text = RCLocalization.GetString(win ? RCLocalization.RCLocalizationInput.RewardScreen_Win : RCLocalization.RCLocalizationInput.RewardScreen_Loss);
+        uiBannerLabel.text = RCLocalization.GetString(win ? RCLocalization.RCLocalizationInput.UI_EndScreenVictory : RCLocalization.RCLocalizationInput.UI_EndScreenDefeat);
 
         goXpLabel = new GameObject("UI XP Label");
         MoveInFrontOfCamera(goXpLabel);

@@ -261,7 +261,7 @@ public class BaseTile : MonoBehaviour
 		if (u.GetTeam () != UnitInfo.Teams.Friendly)
 			return;
 
-		if (u.unitInfo.type != UnitInfo.Type.Archer)
+		if (u.unitInfo.type != UnitInfo.UnitType.Archer)
 			return;
 
 		int mostToGather = u.Arrows.GetBaseValue () - u.Arrows.GetValue ();

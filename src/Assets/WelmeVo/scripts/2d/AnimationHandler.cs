@@ -227,7 +227,7 @@ public class AnimationHandler : MonoBehaviour
 
         public void Trigger()
         {
-            if (from.GetUnit() != null && to.GetUnit() != null && (from.GetUnit().MyType == UnitInfo.UnitType.Ranged || from.GetUnit().MyType == UnitInfo.UnitType.WarBringer))
+            if (from.GetUnit() != null && to.GetUnit() != null && (from.GetUnit().MyType == UnitInfo.UnitType.Archer || from.GetUnit().MyType == UnitInfo.UnitType.WarBringer))
             {
             }
             else if (from.GetUnit() != null && to.GetUnit() != null)
@@ -256,7 +256,7 @@ public class AnimationHandler : MonoBehaviour
                 StartCombatText(to.GetUnit(),damage);
                 // Play audio sound
 
-                if (baseUnit.MyType == UnitInfo.UnitType.Ranged)
+                if (baseUnit.MyType == UnitInfo.UnitType.Archer)
                 {
                     AudioManager.Play(AudioName.Archer_ArrowHit);
                 }

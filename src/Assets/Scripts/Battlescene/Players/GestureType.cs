@@ -1,0 +1,10 @@
+public enum GestureType
+{
+	None,
+	Tap,
+	Hold,
+	Drag,
+	DragRelease,
+	Zoom,
+	ZoomStart
+}

@@ -1,0 +1,59 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+/// <summary>
+/// Shows the damage a unit takes as a number floating up above it for a moment.
+/// </summary>
+public class FloatingCombatText : Singleton<FloatingCombatText>
+{
+	public UIFont font;
+
+	const float height = 2.5f;		// above the unit
+	const float duration = 1f;		// seconds a text is shown
+	const float riseSpeed = 1f;		// units per second
+
+	class CombatText
+	{
+		public GameObject gameObject;
+		public float timeLeft;
+	}
+
+	List<CombatText> texts = new List<CombatText>();
+
+	public void ShowDamage(BaseUnit unit, int damage)
+	{
+		if (unit == null)
+			return;
+
+		GameObject go = new GameObject("Combat Text");
+		go.transform.position = unit.transform.position + Vector3.up * height;
+		UILabel label = go.AddComponent<UILabel>();
+		label.font = font;
+		label.color = Color.red;
+		label.text = damage.ToString();
+
+		CombatText text = new CombatText();
+		text.gameObject = go;
+		text.timeLeft = duration;
+		texts.Add(text);
+	}
+
+	void Update()
+	{
+		for (int i = texts.Count - 1; i >= 0; i--)
+		{
+			CombatText text = texts[i];
+			text.timeLeft -= Time.deltaTime;
+			if (text.gameObject == null || text.timeLeft <= 0)
+			{
+				if (text.gameObject != null)
+					Destroy(text.gameObject);
+				texts.RemoveAt(i);
+			}
+			else
+			{
+				text.gameObject.transform.position += Vector3.up * riseSpeed * Time.deltaTime;
+			}
+		}
+	}
+}
