@@ -51,8 +51,7 @@ namespace UnityEngine
 		{
 			if (type == typeof(GameObject)) return Engine.SceneObjects().Where(g => g.activeInHierarchy).ToArray();
 			return Engine.SceneObjects().Where(g => g.activeInHierarchy)
-				.SelectMany(g => g.components).Where(c => type.IsInstanceOfType(c) && !c.destroyed
-				&& (!(c is Behaviour) || ((Behaviour)c).enabled || !(c is MonoBehaviour))).Cast<Object>().ToArray();
+				.SelectMany(g => g.components).Where(c => type.IsInstanceOfType(c) && !c.destroyed).Cast<Object>().ToArray();
 		}
 		public static T[] FindObjectsOfType<T>() where T : Object { return FindObjectsOfType(typeof(T)).Cast<T>().ToArray(); }
 	}
