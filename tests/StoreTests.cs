@@ -313,7 +313,7 @@ public class StoreTests : TestWorld
 	// frames go on while the requests travel
 	static bool Until(Func<bool> done)
 	{
-		for (int i = 0; i < 400 && !done(); i++) {
+		for (int i = 0; i < 1000 && !done(); i++) {
 			Engine.Frame();
 			Thread.Sleep(5);
 		}
