@@ -13,7 +13,7 @@ public class RaidButton : MonoBehaviour
     private void RaidButton_OnButtonTapped()
     {
         AudioManager.Play(AudioName.Effects_Button);
-        Singleton<AudioClips>.instance.audios[91].dontDestroy = true;
+        System.Array.Find(Singleton<AudioClips>.instance.audios, a => a.key == AudioName.Lets_Raid.ToString()).dontDestroy = true;
         AudioManager.Play(AudioName.Lets_Raid);
 
         Singleton<SceneManager>.instance.ChangeScene(Singleton<PlayerProgress>.instance.BattleScene);
