@@ -323,26 +323,27 @@ public class WorldMapTests : TestWorld
 	}
 
 	[Fact]
-	public void RaidLimit_FullRaidFlashesFreeSlots_RestingAndChosenRefused()
+	public void RaidLimit_RestingAndChosenRefused_FullRaidFlashesTheMissionsSlots()
 	{
-		Progress(1, units: 1);
+		Progress(1, units: 2);
 		Hero(UnitInfo.UnitType.Archer, chosen: true);
-		UnitInfo resting = Hero(UnitInfo.UnitType.Archer, resting: true);
+		Hero(UnitInfo.UnitType.Archer, resting: true);
 		Hero(UnitInfo.UnitType.Berserker);
-		PrepScene(2);
+		Hero(UnitInfo.UnitType.Berserker);
+		PrepScene();
 		Assert.True(CardOf(0, 1).transform.GetChild(2).gameObject.activeSelf);
 		Tap(CardOf(0, 1));
-		Assert.False(resting.chosenForBattle);
-		UISprite frame = Slot(0).transform.GetChild(0).GetComponent<UISprite>();
 		Tap(CardOf(0, 0));
-		pages[0].SetActive(false);
-		pages[1].SetActive(true);
+		Assert.Equal(new[] { "1", "0", "0", "0" }, Saved().Select(f => f[7]));
+		TabManager.SwitchToBerserkerTab();
 		Engine.Frame();
 		Tap(CardOf(1, 0));
-		Assert.Equal(Color.red, frame.color);
+		Tap(CardOf(1, 1));
+		Assert.Equal(new[] { "1", "0", "1", "0" }, Saved().Select(f => f[7]));
+		UISprite[] frames = Enumerable.Range(0, 3).Select(i => Slot(i).transform.GetChild(0).GetComponent<UISprite>()).ToArray();
+		Assert.Equal(new[] { Color.red, Color.red, Color.white }, frames.Select(f => f.color));
 		Engine.RunSeconds(0.4f);
-		Assert.Equal(Color.white, frame.color);
-		Assert.Single(UnitManager.GetAllUnitsChosenForBattle());
+		Assert.All(frames, f => Assert.Equal(Color.white, f.color));
 	}
 
 	[Fact]
@@ -505,6 +506,7 @@ public class WorldMapTests : TestWorld
 		Assert.True(OkButton.activeSelf);
 		Assert.Equal("240", gold.text);
 		Assert.Equal(2, PlayerProgress.instance.Level);
+		Assert.NotEqual(Vector3.zero, victory.transform.localPosition); // level-up shake
 		Assert.Equal(new[] { "UiPortraitCharShieldMaiden", "UiStatIconAllAroundBoost" },
 			unlocks.GetComponent<Unlocks>().unlockSprites.Take(2).Select(s => s.spriteName));
 		Assert.True(unlocks.transform.GetChild(1).gameObject.activeSelf);
