@@ -283,14 +283,13 @@ public class WorldMapTests : TestWorld
 		Progress(1);
 		UnitInfo b1 = Hero(UnitInfo.UnitType.Berserker), b2 = Hero(UnitInfo.UnitType.Berserker);
 		Hero(UnitInfo.UnitType.Archer);
-		GameObject tabBar = null, berserkerTab = null;
 		PrepScene(3);
-		tabBar = Engine.Build("TabBar", g =>
+		GameObject tabBar = Engine.Build("TabBar", g =>
 		{
 			for (int t = 0; t < 5; t++) { GameObject tab = Child(g, "tab"); Child<UILabel>(tab); Child<UISprite>(tab); Child<UISprite>(tab); }
 			g.AddComponent<HighlightHeroTabsManager>();
 		});
-		berserkerTab = Engine.Build("BerserkerTab", g => { Hit(g); g.AddComponent<GoToBerserkerTab>(); g.AddComponent<HighlightTabBerserker>(); });
+		GameObject berserkerTab = Engine.Build("BerserkerTab", g => { Hit(g); g.AddComponent<GoToBerserkerTab>(); g.AddComponent<HighlightTabBerserker>(); });
 		Engine.Frame();
 		Tap(berserkerTab);
 		Assert.True(pages[1].activeSelf);
