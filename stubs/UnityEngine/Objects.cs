@@ -50,9 +50,13 @@ namespace UnityEngine
 		public static Object[] FindObjectsOfType(Type type)
 		{
 			if (type == typeof(GameObject)) return Engine.SceneObjects().Where(g => g.activeInHierarchy).ToArray();
-			return Engine.SceneObjects().Where(g => g.activeInHierarchy)
+			Object[] found = Engine.SceneObjects().Where(g => g.activeInHierarchy)
 				.SelectMany(g => g.components).Where(c => type.IsInstanceOfType(c) && !c.destroyed
 				&& (!(c is Behaviour) || ((Behaviour)c).enabled || !(c is MonoBehaviour))).Cast<Object>().ToArray();
+			// as Unity does, the array is of the asked type, so "FindObjectsOfType(typeof(T)) as T[]" works
+			Object[] typed = (Object[])Array.CreateInstance(type, found.Length);
+			Array.Copy(found, typed, found.Length);
+			return typed;
 		}
 		public static T[] FindObjectsOfType<T>() where T : Object { return FindObjectsOfType(typeof(T)).Cast<T>().ToArray(); }
 	}

@@ -54,9 +54,11 @@ namespace UnityEngine
 		public static int touchCount { get { return touchArray.Length; } }
 		public static Touch GetTouch(int index) { return touchArray[index]; }
 		public static Vector3 mousePosition { get; private set; }
-		public static bool GetMouseButton(int button) { return button == 0 && mouse; }
-		public static bool GetMouseButtonDown(int button) { return button == 0 && mouse && !mouseBefore; }
-		public static bool GetMouseButtonUp(int button) { return button == 0 && !mouse && mouseBefore; }
+		// the first touch also drives the left mouse button, as Unity's simulateMouseWithTouches does
+		static bool MouseHeld { get { return mouse || touchArray.Length > 0 && touchArray[0].phase != TouchPhase.Ended && touchArray[0].phase != TouchPhase.Canceled; } }
+		public static bool GetMouseButton(int button) { return button == 0 && MouseHeld; }
+		public static bool GetMouseButtonDown(int button) { return button == 0 && MouseHeld && !mouseBefore; }
+		public static bool GetMouseButtonUp(int button) { return button == 0 && !MouseHeld && mouseBefore; }
 		public static bool GetKey(KeyCode key) { return keys.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return keys.Contains(key) && !keysBefore.Contains(key); }
 		public static bool GetKeyUp(KeyCode key) { return !keys.Contains(key) && keysBefore.Contains(key); }
@@ -87,7 +89,7 @@ namespace UnityEngine
 		}
 		internal static void EndFrame()
 		{
-			keysBefore.Clear(); keysBefore.UnionWith(keys); mouseBefore = mouse;
+			keysBefore.Clear(); keysBefore.UnionWith(keys); mouseBefore = MouseHeld;
 			// a touch that began is stationary on the next frame unless the host moves it
 			nextTouches = touchArray.Where(t => t.phase != TouchPhase.Ended && t.phase != TouchPhase.Canceled)
 				.Select(t => { t.phase = TouchPhase.Stationary; t.deltaPosition = Vector2.zero; return t; }).ToArray();
@@ -190,7 +192,7 @@ namespace UnityEngine
 
 	public static class LayerMask
 	{
-		static readonly string[] names = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI" };
+		static readonly string[] names = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "", "Interactable" };
 		public static int NameToLayer(string layerName) { return Array.IndexOf(names, layerName); }
 		public static string LayerToName(int layer) { return layer >= 0 && layer < names.Length ? names[layer] : ""; }
 	}

@@ -16,6 +16,7 @@ public class RCRadioButton : MonoBehaviour
         }
         meObj = this.gameObject;
         rManager.RegisterButton(this);
+        Singleton<TouchEventHandler>.instance.TouchEvent += instance_TouchEvent;
 	}
 	
     private void OnDestroy()
