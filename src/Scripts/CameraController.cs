@@ -1,34 +1,108 @@
-// declared for the build; behaviour comes with issue 3
 using UnityEngine;
 
+/// <summary>
+/// The battle camera: drag pans, pinch / mouse wheel / +- keys zoom within TouchEventHandler's limits.
+/// zoom scales the camera's view (1 = as the scene set it, smaller = closer).
+/// </summary>
 public class CameraController : Singleton<CameraController>
 {
 	public delegate void OnZoom(float zoom);
 	public event OnZoom ZoomEvent;
 
-	public float zoom;
+	public float zoom = 1f;
 
-	public void TranslateToPosition(Vector3 position)
+	private float baseSize;
+	private float baseFieldOfView;
+	private float gestureStartZoom = 1f;
+	private TouchGesture zoomGesture;
+
+	void Awake()
 	{
+		baseSize = camera.orthographicSize;
+		baseFieldOfView = camera.fieldOfView;
+	}
+
+	/// <summary>
+	/// Pans by the drag: the board follows the finger.
+	/// </summary>
+	public void MoveCamera(TouchGesture touchGesture)
+	{
+		Vector3 translation = touchGesture.GetCameraTranslation() * zoom;
+		transform.position += GroundDirection(transform.right) * translation.x + GroundDirection(transform.up) * translation.y;
+	}
+
+	/// <summary>
+	/// Zooms by a pinch or the zoom keys: the gesture's zoomValue is relative to the zoom at its start.
+	/// </summary>
+	public void ZoomCamera(TouchGesture touchGesture)
+	{
+		if (!ReferenceEquals(touchGesture, zoomGesture))
+		{
+			zoomGesture = touchGesture;
+			gestureStartZoom = zoom;
+		}
+		ZoomCamera(gestureStartZoom * touchGesture.zoomValue);
+	}
+
+	public void ZoomCamera(float newZoom)
+	{
+		TouchEventHandler touch = Singleton<TouchEventHandler>.instance;
+		if (touch)
+		{
+			newZoom = Mathf.Clamp(newZoom, touch.maxZoomIn, touch.maxZoomOut);
+		}
+		SetZoom(newZoom);
+	}
+
+	/// <summary>
+	/// Sets the camera's view size (orthographic size) directly, as a scripted scene does.
+	/// </summary>
+	public void ZoomCameraTo(float size)
+	{
+		SetZoom(baseSize > 0 ? size / baseSize : 1f);
+	}
+
+	private void SetZoom(float newZoom)
+	{
+		if (newZoom == zoom)
+		{
+			return;
+		}
+		zoom = newZoom;
+		camera.orthographicSize = baseSize * zoom;
+		camera.fieldOfView = baseFieldOfView * zoom;
+		if (ZoomEvent != null)
+		{
+			ZoomEvent(zoom);
+		}
 	}
 
 	public void TranslateToPosition(BaseTile tile)
 	{
+		TranslateToPosition(tile.transform.position);
 	}
 
-	public void MoveCamera(TouchGesture touchGesture)
+	/// <summary>
+	/// Moves the camera, keeping its height and direction, so that it looks at the point.
+	/// </summary>
+	public void TranslateToPosition(Vector3 point)
 	{
+		Vector3 forward = transform.forward;
+		if (Mathf.Abs(forward.y) < 0.0001f)
+		{
+			return;
+		}
+		float distance = (point.y - transform.position.y) / forward.y;
+		transform.position = point - forward * distance;
 	}
 
-	public void ZoomCamera(TouchGesture touchGesture)
+	private static Vector3 GroundDirection(Vector3 v)
 	{
-	}
-
-	public void ZoomCamera(float zoom)
-	{
-	}
-
-	public void ZoomCameraTo(float zoom)
-	{
+		v.y = 0;
+		if (v.sqrMagnitude < 0.0001f)
+		{
+			return Vector3.zero;
+		}
+		return v.normalized;
 	}
 }

@@ -47,12 +47,17 @@ namespace UnityEngine
 
 		public static Object FindObjectOfType(Type type) { return FindObjectsOfType(type).FirstOrDefault(); }
 		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
+		// As Unity's, the array's element type is the asked type, so "FindObjectsOfType(typeof(T)) as T[]" works.
 		public static Object[] FindObjectsOfType(Type type)
 		{
-			if (type == typeof(GameObject)) return Engine.SceneObjects().Where(g => g.activeInHierarchy).ToArray();
-			return Engine.SceneObjects().Where(g => g.activeInHierarchy)
+			Object[] found;
+			if (type == typeof(GameObject)) found = Engine.SceneObjects().Where(g => g.activeInHierarchy).ToArray();
+			else found = Engine.SceneObjects().Where(g => g.activeInHierarchy)
 				.SelectMany(g => g.components).Where(c => type.IsInstanceOfType(c) && !c.destroyed
 				&& (!(c is Behaviour) || ((Behaviour)c).enabled || !(c is MonoBehaviour))).Cast<Object>().ToArray();
+			Object[] typed = (Object[])Array.CreateInstance(type, found.Length);
+			Array.Copy(found, typed, found.Length);
+			return typed;
 		}
 		public static T[] FindObjectsOfType<T>() where T : Object { return FindObjectsOfType(typeof(T)).Cast<T>().ToArray(); }
 	}

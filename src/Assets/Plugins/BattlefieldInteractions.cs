@@ -968,6 +968,7 @@ public class BattlefieldInteractions : BattlefieldInstance
 		}
 
 		teamHasWon = team;
+		if (TeamWinEvent != null) TeamWinEvent(team);
 		SetIsPerformingAction(true);
 		
 		AbilityAnimations.PushSoundAnimation

@@ -1,14 +1,53 @@
-// declared for the build; behaviour comes with issue 3
 using UnityEngine;
 
+/// <summary>
+/// The result of the battle (victory or defeat). A tap on it loads the reward scene.
+/// Child 0 holds the label; the screen's collider covers the view while it shows.
+/// </summary>
 public class BattleFinishedScreen : MonoBehaviour
 {
+	static BattleFinishedScreen staticRef;
+
+	UILabel label;
+	bool loading;
+
+	void Awake()
+	{
+		staticRef = this;
+		label = transform.GetChild(0).GetComponent<UILabel>();
+		gameObject.SetActive(false);
+	}
+
+	void Start()
+	{
+		Singleton<TouchEventHandler>.instance.TouchEvent += ScreenTouchEvent;
+	}
+
 	public static BattleFinishedScreen GetInstance()
 	{
-		return null;
+		return staticRef;
 	}
 
 	public void Show(UnitInfo.Teams winner)
 	{
+		gameObject.SetActive(true);
+		label.text = RCLocalization.GetString(winner == UnitInfo.Teams.Friendly
+			? RCLocalization.RCLocalizationInput.UI_EndScreenVictory
+			: RCLocalization.RCLocalizationInput.UI_EndScreenDefeat);
+	}
+
+	void ScreenTouchEvent(TouchGesture touchGesture)
+	{
+		if (!gameObject.activeInHierarchy || loading || touchGesture.gestureType != GestureType.Tap)
+		{
+			return;
+		}
+		if (touchGesture.gameObject != gameObject)
+		{
+			return;
+		}
+		loading = true;
+		AudioManager.Play(AudioName.Effects_Button);
+		SceneManager.instance.ChangeScene("VictoryScreen");
 	}
 }

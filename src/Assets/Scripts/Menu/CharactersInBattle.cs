@@ -93,7 +93,7 @@ public class CharactersInBattle : MonoBehaviour
 				else
 				{
 					Debug.Log("ERROR: unit "+i+" has no base value for health!");
-					actionBars[i].sliderValue = 1;
+					healthBars[i].sliderValue = 1;
 				}
 			}
 		}

@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 
 /// <summary>
-/// Shows the damage a unit takes as a number floating up above it for a moment.
+/// Shows the damage a unit takes, or a text about it, floating up above it for a moment.
 /// </summary>
 public class FloatingCombatText : Singleton<FloatingCombatText>
 {
@@ -22,6 +22,11 @@ public class FloatingCombatText : Singleton<FloatingCombatText>
 
 	public void ShowDamage(BaseUnit unit, int damage)
 	{
+		ShowText(unit, damage.ToString(), Color.red);
+	}
+
+	public void ShowText(BaseUnit unit, string message, Color color)
+	{
 		if (unit == null)
 			return;
 
@@ -29,8 +34,8 @@ public class FloatingCombatText : Singleton<FloatingCombatText>
 		go.transform.position = unit.transform.position + Vector3.up * height;
 		UILabel label = go.AddComponent<UILabel>();
 		label.font = font;
-		label.color = Color.red;
-		label.text = damage.ToString();
+		label.color = color;
+		label.text = message;
 
 		CombatText text = new CombatText();
 		text.gameObject = go;

@@ -1,0 +1,91 @@
+using System;
+using System.IO;
+using UnityEngine;
+
+/// <summary>
+/// The start: plays the engine's part for one mission battle against AI enemies, driven by typed commands:
+///   tap <object name>   tap that object through the camera (e.g. "tap (2, 3)", "tap EndTurnButton")
+///   wait <seconds>      let the game run
+///   quit                leave
+/// After each command it prints what the game logged and a text view of the board.
+/// </summary>
+public static class Program
+{
+	public static int Main(string[] args)
+	{
+		string dataPath = args.Length > 0 ? args[0] : Path.Combine(Path.GetTempPath(), "raidcraft-host");
+		Directory.CreateDirectory(dataPath);
+		Engine.Quiet = true;
+		Engine.Reset(dataPath);
+		if (BattleScene.MakeHeroesIfNoneChosen(2, UnitInfo.UnitType.Berserker, UnitInfo.UnitType.Archer, UnitInfo.UnitType.Juggernaut))
+		{
+			Console.WriteLine("Made three heroes for the raid.");
+		}
+		Console.WriteLine("Save folder: " + dataPath);
+		BattleScene.Build();
+		Engine.RunSeconds(1f);
+		Print();
+		Console.WriteLine("Commands: tap <object name> | wait <seconds> | quit");
+
+		string line;
+		while ((line = Console.ReadLine()) != null)
+		{
+			line = line.Trim();
+			if (line.Length == 0 || line.StartsWith("#"))
+			{
+				continue;
+			}
+			Console.WriteLine("> " + line);
+			string command = line.Split(' ')[0].ToLowerInvariant();
+			string rest = line.Substring(command.Length).Trim();
+			if (command == "quit")
+			{
+				break;
+			}
+			else if (command == "tap")
+			{
+				GameObject target = GameObject.Find(rest);
+				if (target == null)
+				{
+					Console.WriteLine("No object named '" + rest + "'.");
+					continue;
+				}
+				Engine.Tap(target);
+				Engine.RunSeconds(0.5f);
+			}
+			else if (command == "wait")
+			{
+				float seconds;
+				if (!float.TryParse(rest, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out seconds))
+				{
+					Console.WriteLine("wait <seconds>");
+					continue;
+				}
+				Engine.RunSeconds(seconds);
+			}
+			else
+			{
+				Console.WriteLine("Commands: tap <object name> | wait <seconds> | quit");
+				continue;
+			}
+			Print();
+			if (Application.loadedLevelName == "VictoryScreen")
+			{
+				Console.WriteLine("Battle over: " + (StaticInfo.hasWon ? "victory" : "defeat") + ", " + StaticInfo.xpToGive + " XP, " + StaticInfo.goldToGive + " gold.");
+				break;
+			}
+		}
+		return 0;
+	}
+
+	static int logged;
+
+	static void Print()
+	{
+		for (; logged < Engine.Log.Count; logged++)
+		{
+			Console.WriteLine("  log: " + Engine.Log[logged]);
+		}
+		Console.WriteLine(BattleScene.Board());
+	}
+}
