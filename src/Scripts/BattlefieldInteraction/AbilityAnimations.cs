@@ -298,30 +298,30 @@ public static class AbilityAnimations
 	}
 
 	private static Queue<AnimationItem> items = new Queue<AnimationItem>();
-	private static bool heldItems;
+	private static BattlefieldInstance heldBy;
 
 	/// <summary>
 	/// Works the head item on. Returns true once, on the frame the queue runs empty after holding items.
+	/// Items of a battle that has been left are dropped.
 	/// </summary>
 	public static bool EvaluateAnimationItem()
 	{
 		while (items.Count > 0)
 		{
-			heldItems = true;
 			AnimationItem item = items.Peek();
-			// Items of a battle that has been left are dropped
-			if (item.battlefield && !item.Evaluate())
+			if (item.battlefield)
 			{
-				return false;
+				heldBy = item.battlefield;
+				if (!item.Evaluate())
+				{
+					return false;
+				}
 			}
 			items.Dequeue();
 		}
-		if (heldItems)
-		{
-			heldItems = false;
-			return true;
-		}
-		return false;
+		bool held = heldBy;
+		heldBy = null;
+		return held;
 	}
 
 	/// <summary>
