@@ -40,6 +40,8 @@ public class BattleTests : TestWorld
 	static void Tap(int x, int y) { Engine.Tap(T(x, y).gameObject); }
 	static void Tap(string name) { Engine.Tap(Obj(name)); }
 	static void Play(float seconds = 4f) { Engine.RunSeconds(seconds); }
+	// Runs until the current action has been shown
+	void Settle() { for (int i = 0; i < 300 && bfi.IsPerformingAction(); i++) Engine.Frame(); }
 	static string Text(RCLocalization.RCLocalizationInput key) { return RCLocalization.GetString(key); }
 
 	// ---- the jobs ----
@@ -240,5 +242,169 @@ public class BattleTests : TestWorld
 		Assert.Equal("UiPortraitCharArcher", info.transform.GetChild(1).GetChild(0).GetComponent<UISprite>().spriteName);
 		Engine.Release();
 		Assert.False(info.isShowing);
+	}
+
+	// ---- the rules ----
+
+	[Fact]
+	public void SpecialAbilities_ChargeLeapsInDisorientationReturnsHomeInspireHeals()
+	{
+		Battle(new List<BattleScene.Spawn> { S(1, 1, F, Std), S(1, 3, F, Std), S(1, 5, F, Std), Foe(4, 1), Foe(4, 3), Foe(6, 5) }, NoRocks,
+			UnitInfo.UnitType.Juggernaut, UnitInfo.UnitType.ShieldMaiden, UnitInfo.UnitType.WarBringer);
+		BaseUnit jug = U(1, 1), maiden = U(1, 3), foe1 = U(4, 1), foe2 = U(4, 3);
+		foe1.Health.SetValue(20);
+		foe2.Health.SetValue(20);
+		Tap("AbilityButton1");
+		Tap(4, 1);
+		Assert.Same(jug, U(3, 1));
+		Assert.True(foe1.Health.GetValue() < 20);
+		Settle();
+		Assert.Same(T(1, 3), bfi.GetSelectedTile());
+		Tap("AbilityButton1");
+		Tap(4, 3);
+		Settle();
+		Assert.Same(maiden, U(1, 3));
+		Assert.Equal(T(1, 3).transform.position, maiden.transform.position);
+		Assert.Contains(foe2.PassiveAbilities, p => p is DisorientatedAbility);
+		maiden.Health.SetValue(3);
+		Assert.Same(T(1, 5), bfi.GetSelectedTile());
+		Tap("AbilityButton1");
+		Tap(1, 3);
+		Assert.InRange(maiden.Health.GetValue(), 5, 6);
+	}
+
+	[Fact]
+	public void BurningArrowSetsTheTilesAroundOnFireWhichHurtTheEnemyOnItsTurn()
+	{
+		Duel(UnitInfo.UnitType.Archer, Foe(3, 1), Foe(6, 5));
+		BaseUnit foe = U(3, 1);
+		foe.Health.SetValue(20);
+		Tap("AbilityButton1");
+		Tap(3, 1);
+		int afterArrow = foe.Health.GetValue();
+		Assert.True(afterArrow < 20);
+		Settle();
+		Assert.Equal(E, bfi.GetCurrentTeam());
+		Assert.Equal(afterArrow - 1, foe.Health.GetValue());
+	}
+
+	[Fact]
+	public void AStarGoesAroundRocksCountsDiagonalsDoubleAndFindsNoWayIntoWalledTiles()
+	{
+		int[][] rocks = { new[] { 1, 0 }, new[] { 0, 1 }, new[] { 1, 1 }, new[] { 3, 1 }, new[] { 3, 2 }, new[] { 3, 3 }, new[] { 3, 4 }, new[] { 2, 5 } };
+		Battle(new List<BattleScene.Spawn> { S(2, 2, F, Std), Foe(5, 5), Foe(6, 0) }, rocks, UnitInfo.UnitType.Berserker);
+		BaseUnit hero = U(2, 2);
+		List<BaseTile> path = AStarNavigation.AStarPath(T(2, 2), T(4, 2), bfi, hero);
+		Assert.Same(T(2, 2), path[0]);
+		Assert.Same(T(4, 2), path[path.Count - 1]);
+		Assert.DoesNotContain(path, t => !t.isAccessible);
+		Assert.Equal(6, hero.GetMoveToPathCost(path));
+		Assert.Equal(new[] { T(2, 4), T(3, 5) }, AStarNavigation.AStarPath(T(2, 4), T(3, 5), bfi, hero));
+		Assert.Equal(2, T(2, 4).GetCostBetweenTwoTouchingTiles(T(3, 5)));
+		Assert.Equal(4, hero.GetMoveToPathCost(AStarNavigation.AStarPath(T(2, 2), T(0, 4), bfi, hero)));
+		Assert.Null(AStarNavigation.AStarPath(T(2, 2), T(0, 0), bfi, hero));
+		Assert.Null(AStarNavigation.AStarPath(T(2, 2), T(3, 2), bfi, hero));
+		Assert.Null(AStarNavigation.AStarPath(T(2, 2), null, bfi, hero));
+		Assert.Null(AStarNavigation.AStarPath(T(2, 2), T(5, 5), bfi, hero));
+		Assert.Same(T(5, 5), AStarNavigation.AStarPath(T(2, 2), T(5, 5), bfi, hero, true).Last());
+		Assert.False(hero.CanMoveTo(T(6, 5)) && hero.GetAcessibleTiles().Contains(T(6, 4)));
+	}
+
+	[Fact]
+	public void DamageIsHalvedByArmorNotOnCriticalHitsShieldsBlockSomeAndFireIgnoresBoth()
+	{
+		Duel(UnitInfo.UnitType.Berserker, Foe(2, 1), Foe(6, 5));
+		BaseUnit hero = U(1, 1), foe = U(2, 1);
+		ActiveAbility attack = hero.NormalAttack;
+		foe.Health.SetValue(1000);
+		foe.Armor.SetValue(10);
+		Assert.Equal(2, foe.OnDamageTaken(4, T(1, 1), attack));
+		Assert.Equal(4, foe.OnDamageTaken(4, T(1, 1), attack, true));
+		Assert.Equal(6, attack.GetDamage(T(1, 1), T(2, 1), true));
+		Assert.InRange(attack.GetDamage(T(1, 1), T(2, 1)), 3, 4);
+		foe.Armor.SetValue(0);
+		foe.Shield.SetValue(1);
+		int blocked = Enumerable.Range(0, 200).Count(i => foe.OnDamageTaken(3, T(1, 1), attack) == 0);
+		Assert.InRange(blocked, 1, 40);
+		foe.Armor.SetValue(10);
+		BurningTile fire = new BurningTile(hero.unitInfo);
+		Assert.True(Enumerable.Range(0, 50).All(i => foe.OnDamageTaken(2, T(1, 1), fire) == 2));
+		Assert.Equal(1000 - 6 - 200 * 3 + blocked * 3 - 100, foe.Health.GetValue());
+	}
+
+	[Fact]
+	public void ClassProcsJuggernautDecimatesArmorArcherPiercesIt()
+	{
+		Battle(new List<BattleScene.Spawn> { S(1, 1, F, Std), S(1, 3, F, Std), Foe(2, 1), Foe(3, 3), Foe(6, 5) }, NoRocks,
+			UnitInfo.UnitType.Juggernaut, UnitInfo.UnitType.Archer);
+		BaseUnit foe1 = U(2, 1), foe2 = U(3, 3);
+		foe1.Health.SetValue(50);
+		foe1.Armor.SetValue(3);
+		foe2.Health.SetValue(50);
+		QA.QA_ROLL_TRUE = true;
+		try
+		{
+			Tap(2, 1);
+			Assert.Equal(0, foe1.Armor.GetValue());
+			Settle();
+			Tap(3, 3);
+			Assert.Contains(foe2.PassiveAbilities, p => p is ArmorPiercedAbility);
+		}
+		finally { QA.QA_ROLL_TRUE = false; }
+	}
+
+	[Fact]
+	public void TheTurnEndsByItselfWhenNoHeroHasMovesLeft()
+	{
+		Duel(UnitInfo.UnitType.Berserker, Foe(3, 1), Foe(6, 5));
+		Tap(2, 2);
+		Settle();
+		Assert.Equal(F, bfi.GetCurrentTeam());
+		Tap(3, 1);
+		Settle();
+		Assert.Equal(E, bfi.GetCurrentTeam());
+	}
+
+	[Fact]
+	public void AllHeroesFallenIsADefeat()
+	{
+		Duel(UnitInfo.UnitType.Berserker, Foe(2, 1));
+		U(1, 1).Health.SetValue(1);
+		U(1, 1).Armor.SetValue(0);
+		Tap("EndTurnButton");
+		Play(6);
+		Assert.False(StaticInfo.hasWon);
+		Assert.Equal(Text(RCLocalization.RCLocalizationInput.UI_EndScreenDefeat), Obj("BattleFinishedScreen").GetComponentInChildren<UILabel>().text);
+		Assert.Null(Obj("EndTurnButton").GetComponentInChildren<UILabel>());
+	}
+
+	[Fact]
+	public void SurrenderAsksFirstNoGoesBackYesIsADefeat()
+	{
+		Battle();
+		Tap("SurrenderButton");
+		Tap("NoButton");
+		Assert.Null(Obj("SurrenderPopup"));
+		Assert.Null(Obj("BattleFinishedScreen"));
+		Tap("SurrenderButton");
+		Tap("YesButton");
+		Play(1);
+		Assert.Equal(Text(RCLocalization.RCLocalizationInput.UI_EndScreenDefeat), Obj("BattleFinishedScreen").GetComponentInChildren<UILabel>().text);
+	}
+
+	[Fact]
+	public void PinchZoomStaysWithinTheLimitsAndTheIntroZoomsToTheSelectedHero()
+	{
+		Battle();
+		Make<BattleFieldZoomStart>("BattleFieldZoomStart");
+		Play(3);
+		Assert.Equal(0.65f, CameraController.instance.zoom, 2);
+		Vector2 c = new Vector2(512, 384);
+		Engine.Pinch(c - new Vector2(20, 0), c + new Vector2(20, 0), c - new Vector2(300, 0), c + new Vector2(300, 0));
+		Assert.Equal(0.5f, CameraController.instance.zoom, 3);
+		Engine.Pinch(c - new Vector2(300, 0), c + new Vector2(300, 0), c - new Vector2(20, 0), c + new Vector2(20, 0));
+		Assert.Equal(1.2f, CameraController.instance.zoom, 3);
+		CameraController.instance.TranslateToPosition(T(5, 4));
+		Assert.True(Vector2.Distance(new Vector2(512, 384), Engine.ScreenPointOf(T(5, 4).gameObject)) < 0.5f);
 	}
 }
