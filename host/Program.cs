@@ -4,10 +4,12 @@ using UnityEngine;
 
 /// <summary>
 /// The start: plays the engine's part for one mission battle against AI enemies, driven by typed commands:
-///   tap <object name>   tap that object through the camera (e.g. "tap (2, 3)", "tap EndTurnButton")
+///   tap <object name>   tap that object through the camera (e.g. "tap (2, 3)", "tap EndTurnButton"),
+///                       then let the game run until what it started (and the AI's turn) is over
 ///   wait <seconds>      let the game run
 ///   quit                leave
 /// After each command it prints what the game logged and a text view of the board.
+/// Arguments: [save folder] [random seed]; the folder defaults to raidcraft-host in the temp folder.
 /// </summary>
 public static class Program
 {
@@ -17,6 +19,10 @@ public static class Program
 		Directory.CreateDirectory(dataPath);
 		Engine.Quiet = true;
 		Engine.Reset(dataPath);
+		if (args.Length > 1)
+		{
+			UnityEngine.Random.seed = int.Parse(args[1]);
+		}
 		if (BattleScene.MakeHeroesIfNoneChosen(2, UnitInfo.UnitType.Berserker, UnitInfo.UnitType.Archer, UnitInfo.UnitType.Juggernaut))
 		{
 			Console.WriteLine("Made three heroes for the raid.");
@@ -51,7 +57,7 @@ public static class Program
 					continue;
 				}
 				Engine.Tap(target);
-				Engine.RunSeconds(0.5f);
+				Settle();
 			}
 			else if (command == "wait")
 			{
@@ -79,6 +85,19 @@ public static class Program
 	}
 
 	static int logged;
+
+	// Runs until what a tap started (a walk, an attack, the AI's turn) is over: a second without action (at most two minutes)
+	static void Settle()
+	{
+		int idleFrames = 0;
+		for (int i = 0; i < 3600 && idleFrames < 30; i++)
+		{
+			Engine.Frame();
+			BattlefieldInteractions bfi = BattlefieldInteractions.GetBattlefieldInteractions();
+			bool busy = bfi != null && (bfi.IsPerformingAction() || bfi.GetCurrentTeam() == UnitInfo.Teams.Enemy);
+			idleFrames = busy ? 0 : idleFrames + 1;
+		}
+	}
 
 	static void Print()
 	{
