@@ -28,6 +28,12 @@ public static class Program
 			Console.WriteLine("Made three heroes for the raid.");
 		}
 		Console.WriteLine("Save folder: " + dataPath);
+		// The reward scene's part for the save: the enemies leave it, the heroes leave the battle and rest
+		Engine.RegisterScene("VictoryScreen", () => Engine.Build("Managers", go =>
+		{
+			go.AddComponent<PlayerProgress>();
+			go.AddComponent<UnitManager>();
+		}));
 		BattleScene.Build();
 		Engine.RunSeconds(1f);
 		Print();
@@ -77,6 +83,8 @@ public static class Program
 			Print();
 			if (Application.loadedLevelName == "VictoryScreen")
 			{
+				Engine.Frame();
+				StaticInfo.SaveUnits();
 				Console.WriteLine("Battle over: " + (StaticInfo.hasWon ? "victory" : "defeat") + ", " + StaticInfo.xpToGive + " XP, " + StaticInfo.goldToGive + " gold.");
 				break;
 			}
