@@ -127,6 +127,9 @@ public class BattleTests : TestWorld
 		Assert.True(a.Health.GetValue() < 5 && b.Health.GetValue() < 5);
 		Assert.Equal(5, c.Health.GetValue());
 		Assert.True(U(1, 1).HasEndedTurn());
+		Play();
+		foreach (BaseUnit u in new[] { a, b })
+			if (u) Assert.Equal(u.Health.GetValue() / 5f, HealthBars.GetHealthBar(u).GetComponent<UISlider>().sliderValue, 3);
 	}
 
 	[Fact]
@@ -154,6 +157,7 @@ public class BattleTests : TestWorld
 		Tap("EndTurnButton");
 		Play(20);
 		Assert.True(U(1, 1).Health.GetValue() < 8);
+		Assert.True(Obj("Portrait1").transform.GetChild(1).GetComponent<UISlider>().sliderValue < 1f);
 		Assert.False(T(6, 5).HasUnit());
 		Assert.Equal(F, bfi.GetCurrentTeam());
 		Assert.Equal(3, bfi.currentTurn);

@@ -415,7 +415,7 @@ public static class AbilityAnimations
 	private static bool ShowCombatText()
 	{
 		BattlefieldInteractions bfi = BattlefieldInteractions.GetBattlefieldInteractions();
-		return bfi == null || bfi.ShowFloatingCombatText;
+		return (bfi == null || bfi.ShowFloatingCombatText) && Singleton<FloatingCombatText>.instance != null;
 	}
 
 	private static void PlayEffect(GameObject effect)
