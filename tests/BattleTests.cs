@@ -234,6 +234,23 @@ public class BattleTests : TestWorld
 	}
 
 	[Fact]
+	public void TutorialForcedMovesWaitsAndPassesTheTurn()
+	{
+		bfi = BattleScene.Build(new List<BattleScene.Spawn> { new BattleScene.Spawn(1, 1, F, UnitInfo.UnitType.Berserker, 1, false), Foe(4, 1) }, true, NoRocks);
+		BattleScene.BuildTutorial(new List<ScriptedSequences.ScriptedSequence>
+		{
+			new ScriptedSequences.ScriptedSequence { Event = ScriptedSequences.ScriptedEvent.GoToTile, UserTile = T(1, 1), TargetTile = T(2, 1) },
+			new ScriptedSequences.ScriptedSequence { Event = ScriptedSequences.ScriptedEvent.Wait, Input = "2" },
+			new ScriptedSequences.ScriptedSequence { Event = ScriptedSequences.ScriptedEvent.NextTurn },
+		});
+		Play(1);
+		Assert.Equal(UnitInfo.UnitType.Berserker, U(2, 1).MyType);
+		Assert.Equal(F, bfi.GetCurrentTeam());
+		Play(2);
+		Assert.Equal(E, bfi.GetCurrentTeam());
+	}
+
+	[Fact]
 	public void B12_HoldingAPortraitSelectsItsHeroAndSlidesInItsInfoATapHidesIt()
 	{
 		Battle();
