@@ -227,20 +227,11 @@ public static class AbilityAnimations
 	{
 		public BaseUnit unit;
 		public List<BaseTile> path;
-		public bool spendActionPoints;
 		private int next;
 		private const float speed = 6.0f;
 
 		protected override void Begin()
 		{
-			if (!unit || path == null)
-			{
-				return;
-			}
-			if (spendActionPoints)
-			{
-				unit.ActionPoints.Subtract(unit.GetMoveToPathCost(path));
-			}
 			next = 0;
 		}
 
@@ -394,7 +385,11 @@ public static class AbilityAnimations
 	/// </summary>
 	public static void PushMovementAnimation(BaseUnit unit, List<BaseTile> path, bool spendActionPoints = true)
 	{
-		Push(new MovementItem { unit = unit, path = path, spendActionPoints = spendActionPoints });
+		if (spendActionPoints && unit && path != null)
+		{
+			unit.ActionPoints.Subtract(unit.GetMoveToPathCost(path));
+		}
+		Push(new MovementItem { unit = unit, path = path });
 	}
 
 	public static void PushActivateAnimation(TileInfliction infliction)
