@@ -47,6 +47,7 @@ namespace UnityEngine
 
 		public static Object FindObjectOfType(Type type) { return FindObjectsOfType(type).FirstOrDefault(); }
 		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
+		// As Unity's, the array's element type is the asked type, so "FindObjectsOfType(typeof(T)) as T[]" works.
 		public static Object[] FindObjectsOfType(Type type)
 		{
 			if (type == typeof(GameObject)) return Engine.SceneObjects().Where(g => g.activeInHierarchy).ToArray();
