@@ -38,6 +38,19 @@ public class SaveTests : TestWorld
 		PlayerProgress.WonBattle();
 		Assert.True(PlayerProgress.HasWonBattle(2));
 		Assert.Equal(Mathf.CeilToInt(fresh * 0.6f), PlayerProgress.GetMinGoldForBattle(2));
+
+		// a Danish phone writes its times with dots; the save must still read back
+		var culture = System.Globalization.CultureInfo.CurrentCulture;
+		System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("da-DK");
+		try
+		{
+			PlayerProgress.SaveData();
+			Engine.Reset(dataPath);
+			Make<PlayerProgress>("PlayerProgress");
+			Engine.Frame();
+			Assert.True(PlayerProgress.HasWonBattle(2));
+		}
+		finally { System.Globalization.CultureInfo.CurrentCulture = culture; }
 	}
 
 	static UnitInfo NewHero(UnitInfo.UnitType type)

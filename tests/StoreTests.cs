@@ -221,6 +221,7 @@ public class StoreTests : TestWorld
 		Assert.Equal(4, Progress.Premium);
 		Assert.Equal(new[] { 1, 1, 0 }, UnitManager.GetAllFriendlyUnits().Select(Boosts<XPBoostAbility>));
 		Assert.Empty(UnitManager.GetAllUnitsChosenForBattle());
+		Assert.All(UnitInfo.LoadUnits().SelectMany(h => h.passiveAbilities), b => Assert.EndsWith(";5", b.Serialize(";")));
 	}
 
 	// the war song screen: stat labels at child 2/2/(1,3,5), buy buttons opening the confirmation box, whose button pays

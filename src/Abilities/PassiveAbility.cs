@@ -72,7 +72,7 @@ public class PassiveAbility : BaseAbility {
 		return result;
 	}
 
-	public static PassiveAbility Deserialize(string input, string separator)
+	public static PassiveAbility Deserialize(string input, string separator, UnitInfo ui)
 	{
 		string[] arr = input.Split(new string[]{separator}, StringSplitOptions.RemoveEmptyEntries);
         RCLocalization.RCLocalizationInput ability = (RCLocalization.RCLocalizationInput)Enum.Parse(typeof(RCLocalization.RCLocalizationInput), arr[0]);
@@ -152,6 +152,7 @@ public class PassiveAbility : BaseAbility {
 				break;
 		}
 
+        if (instance != null) instance.Init(null, null, ui);
         if (instance is InterceptedAbility) {
             ((InterceptedAbility)instance).Load(Convert.ToInt32(arr[1]), Convert.ToInt32(arr[2]), Convert.ToInt32(arr[3]));
         } else if (instance != null) {

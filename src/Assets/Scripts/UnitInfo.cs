@@ -462,8 +462,7 @@ public class UnitInfo
                 foreach (string passiveAbilityPiece in passiveAbilityPieces)
                 {
                     // Abilities
-                    PassiveAbility ab = PassiveAbility.Deserialize(passiveAbilityPiece, level3Separator);
-                    ab.Init(null, null,unit);
+                    PassiveAbility ab = PassiveAbility.Deserialize(passiveAbilityPiece, level3Separator, unit);
                     unit.passiveAbilities.Add(ab);
                 }
             }

@@ -435,7 +435,7 @@ public class PlayerProgress : Singleton<PlayerProgress>
 		{
 			foreach (var battle in PlayerProgress.instance._completedBattles)
 			{
-				ret += battle.Key + level2Separator + battle.Value.numWins + level2Separator + battle.Value.lastWin.ToString (dateFormat);
+				ret += battle.Key + level2Separator + battle.Value.numWins + level2Separator + battle.Value.lastWin.ToString (dateFormat, PlayerProgress.instance.provider);
 				ret += level1Separator;
 			}
 		}
