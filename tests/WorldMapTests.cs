@@ -176,12 +176,14 @@ public class WorldMapTests : TestWorld
 	public void W3_NewGameGivesFreshProgressThreeStarterHeroesAndRefreshedDots()
 	{
 		Progress(3, won: new[] { 1, 2 });
-		Hero(UnitInfo.UnitType.Juggernaut);
+		Hero(UnitInfo.UnitType.Juggernaut, resting: true);
 		WorldMapScene();
 		GameObject confirm = Engine.Build("NewGameConfirm", g => Hit(Child(g, "yes")).AddComponent<DeleteAllDataButton>());
 		Engine.Frame();
 		Assert.Equal(Color.green, Dot(2));
+		UnitManager.GetAllUnits()[0].restStartTime = DateTime.Now - TimeSpan.FromMinutes(1); // the old hero's rest ends after the new game
 		Tap(confirm.transform.GetChild(0).gameObject);
+		Engine.RunSeconds(2f);
 		Assert.False(confirm.activeSelf);
 		Assert.Equal(1, PlayerProgress.instance.Level);
 		Assert.Equal(200, PlayerProgress.instance.Gold);

@@ -21,6 +21,7 @@ public class DeleteAllDataButton : MonoBehaviour
 			PlayerProgress.SaveData();
 
 	        UnitInfo.RemoveAllData();
+			if (Singleton<CoRoutiner>.instance != null) Singleton<CoRoutiner>.instance.StopAllCoroutines(); // the old heroes' resting timers would save them again
 
 			UnitManager.UnRegisterAllUnits();
 			Singleton<WorldMap>.instance.RefreshDots();
