@@ -156,6 +156,17 @@ public class WorldMapTests : TestWorld
 	}
 
 	[Fact]
+	public void PopupRewardsCountOnlyTheTappedMissionsWinsOfTheLastDay()
+	{
+		// mission 1 won three times, the last two days ago; the last raid was the tutorial
+		File.WriteAllText(Path.Combine(dataPath, "raidcraftplayer.rcp"), string.Join("@@@@", 1, 0, 0, 1, 0, 200, 0, 1, "Tutorial", 3, 1,
+			DateTime.Now.ToBinary(), "1$3$" + (DateTime.Now - TimeSpan.FromDays(2)).ToString("dd-MM-yyyy HH:mm:ss") + "|"));
+		WorldMapScene();
+		Tap(missions[1]);
+		Assert.Equal("109 - 115", PopupText(3, 3));
+	}
+
+	[Fact]
 	public void W2_LetsRaidSavesTheMissionAndLoadsPreparation_LetsNotCloses()
 	{
 		Progress(1);

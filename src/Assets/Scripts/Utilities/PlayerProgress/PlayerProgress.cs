@@ -408,7 +408,7 @@ public class PlayerProgress : Singleton<PlayerProgress>
 		if (PlayerProgress.instance._completedBattles == null)
 			return 0;
 
-		RefreshWonBattle (PlayerProgress.instance._currentBattle);
+		RefreshWonBattle (battle);
 
 		return PlayerProgress.instance._completedBattles[battle].numWins;
 	}
