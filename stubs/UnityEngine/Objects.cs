@@ -157,6 +157,8 @@ namespace UnityEngine
 		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
 		public void SendMessage(string methodName, object value, SendMessageOptions options)
 		{
+			// as Unity's, messages are not sent to inactive objects
+			if (!activeInHierarchy) return;
 			foreach (MonoBehaviour m in components.OfType<MonoBehaviour>().ToList())
 				if (!m.destroyed) Engine.CallMessage(m, methodName, value);
 		}

@@ -129,8 +129,9 @@ namespace UnityEngine
 				tmin = Math.Max(tmin, Math.Min(t1, t2));
 				tmax = Math.Min(tmax, Math.Max(t1, t2));
 			}
-			if (tmax < Math.Max(tmin, 0)) return false;
-			distance = Math.Max(tmin, 0);
+			// as Unity's, a ray that starts inside the box does not hit it
+			if (tmin < 0 || tmax < tmin) return false;
+			distance = tmin;
 			return true;
 		}
 	}
@@ -274,7 +275,7 @@ namespace UnityEngine
 		float startedAt;
 		public bool isPlaying
 		{
-			get { return playing && (loop || clip == null || Time.time - startedAt < clip.length) || Time.time < oneShotUntil; }
+			get { return playing && clip != null && (loop || Time.time - startedAt < clip.length) || Time.time < oneShotUntil; }
 		}
 		public float time { get { return playing && clip != null ? (Time.time - startedAt) % Math.Max(clip.length, 1e-6f) : 0f; } set { startedAt = Time.time - value; } }
 		public void Play() { playing = true; startedAt = Time.time; }
