@@ -18,7 +18,6 @@ namespace UnityEngine
 		static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
 		static string pendingLevel;
 		internal static int frameCount;
-		internal static bool inEndOfFrame;
 
 		/// <summary>Every Debug line written, in order.</summary>
 		public static readonly List<string> Log = new List<string>();
@@ -26,7 +25,7 @@ namespace UnityEngine
 		public static bool Quiet;
 		public static int QuitCount;
 
-		class InvokeItem { public MonoBehaviour target; public string method; public float at, repeat; }
+		class InvokeItem { public MonoBehaviour target; public string method; public float at; }
 
 		// ---- host side ----
 
@@ -83,7 +82,7 @@ namespace UnityEngine
 				{
 					m.started = true;
 					object r = CallMessage(m, "Start", null);
-					if (r is IEnumerator) StartCoroutine(m, (IEnumerator)r, "Start");
+					if (r is IEnumerator) StartCoroutine(m, (IEnumerator)r);
 				}
 			foreach (MonoBehaviour m in scripts)
 				if (m.started && m.isActiveAndEnabled && !m.destroyed && m.gameObject.live) CallMessage(m, "Update", null);
@@ -91,9 +90,7 @@ namespace UnityEngine
 			StepCoroutines(false);
 			foreach (MonoBehaviour m in LiveScripts())
 				if (m.started && m.isActiveAndEnabled && !m.destroyed && m.gameObject.live) CallMessage(m, "LateUpdate", null);
-			inEndOfFrame = true;
 			StepCoroutines(true);
-			inEndOfFrame = false;
 			RunDestroys();
 			if (pendingLevel != null) LoadNow();
 			Input.EndFrame();
@@ -148,7 +145,6 @@ namespace UnityEngine
 		}
 		public static void Tap(GameObject go) { Tap(ScreenPointOf(go)); }
 		public static void Tap(Vector2 screenPoint) { Press(screenPoint); Release(); }
-		public static void Hold(GameObject go, float seconds) { Press(go); Stay(seconds); Release(); }
 		public static void Drag(Vector2 from, Vector2 to, int steps = 5)
 		{
 			Press(from);
@@ -315,9 +311,6 @@ namespace UnityEngine
 			Time.LevelLoaded();
 			Action build;
 			if (scenes.TryGetValue(name, out build)) build();
-			foreach (GameObject g in all.Where(g => g.live).ToList())
-				foreach (MonoBehaviour m in g.components.OfType<MonoBehaviour>().ToList())
-					CallMessage(m, "OnLevelWasLoaded", 0);
 		}
 
 		// ---- messages ----
@@ -357,9 +350,9 @@ namespace UnityEngine
 
 		// ---- coroutines and Invoke ----
 
-		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
 		{
-			Coroutine c = new Coroutine { owner = owner, routine = routine, methodName = methodName };
+			Coroutine c = new Coroutine { owner = owner, routine = routine };
 			if (!owner.gameObject.live)
 			{
 				Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
@@ -369,15 +362,6 @@ namespace UnityEngine
 			coroutines.Add(c);
 			Step(c);
 			return c;
-		}
-
-		internal static void StopCoroutines(MonoBehaviour owner, Func<Coroutine, bool> which)
-		{
-			foreach (Coroutine c in coroutines.Where(c => c.owner == owner && which(c)).ToList())
-			{
-				c.done = true;
-				coroutines.Remove(c);
-			}
 		}
 
 		static void Step(Coroutine c)
@@ -392,7 +376,7 @@ namespace UnityEngine
 			object w = c.routine.Current;
 			c.waitingOn = w;
 			if (w is WaitForSeconds) c.resumeAt = Time.time + ((WaitForSeconds)w).seconds;
-			else if (w is IEnumerator) c.waitingOn = StartCoroutine(c.owner, (IEnumerator)w, null);
+			else if (w is IEnumerator) c.waitingOn = StartCoroutine(c.owner, (IEnumerator)w);
 		}
 
 		static bool Ready(Coroutine c, bool endOfFrame)
@@ -419,18 +403,16 @@ namespace UnityEngine
 			}
 		}
 
-		internal static void AddInvoke(MonoBehaviour m, string method, float time, float repeat)
+		internal static void AddInvoke(MonoBehaviour m, string method, float time)
 		{
-			invokes.Add(new InvokeItem { target = m, method = method, at = Time.time + time, repeat = repeat });
+			invokes.Add(new InvokeItem { target = m, method = method, at = Time.time + time });
 		}
-		internal static void CancelInvoke(MonoBehaviour m, string method) { invokes.RemoveAll(i => i.target == m && (method == null || i.method == method)); }
-		internal static bool IsInvoking(MonoBehaviour m, string method) { return invokes.Any(i => i.target == m && (method == null || i.method == method)); }
 
 		static void RunInvokes()
 		{
 			foreach (InvokeItem i in invokes.Where(i => i.at <= Time.time + 1e-5f).ToList())
 			{
-				if (i.repeat > 0) i.at += i.repeat; else invokes.Remove(i);
+				invokes.Remove(i);
 				if (!i.target.destroyed && i.target.gameObject.live) CallMessage(i.target, i.method, null);
 			}
 		}

@@ -14,9 +14,7 @@ namespace UnityEngine
 		public static float time { get; private set; }
 		public static float deltaTime { get; private set; }
 		public static float timeScale = 1f;
-		public static float realtimeSinceStartup { get { return time; } }
 		public static float timeSinceLevelLoad { get { return time - levelStart; } }
-		public static int frameCount { get { return Engine.frameCount; } }
 		internal static void Reset() { time = 0; deltaTime = 0; levelStart = 0; timeScale = 1f; }
 		internal static void Advance(float dt) { deltaTime = dt * timeScale; time += deltaTime; }
 		internal static void LevelLoaded() { levelStart = time; }
@@ -26,21 +24,11 @@ namespace UnityEngine
 
 	public struct Touch
 	{
-		public int fingerId { get; internal set; }
 		public Vector2 position { get; internal set; }
-		public Vector2 deltaPosition { get; internal set; }
-		public float deltaTime { get; internal set; }
-		public int tapCount { get; internal set; }
 		public TouchPhase phase { get; internal set; }
 	}
 
-	public enum KeyCode
-	{
-		None, Backspace, Tab, Return, Escape, Space, Plus, Minus, Equals, KeypadPlus, KeypadMinus,
-		Alpha0, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-		A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-		UpArrow, DownArrow, RightArrow, LeftArrow, Mouse0, Mouse1, Mouse2
-	}
+	public enum KeyCode { Plus, Minus, KeypadPlus, KeypadMinus, A }
 
 	public static class Input
 	{
@@ -48,40 +36,34 @@ namespace UnityEngine
 		static Touch[] nextTouches = new Touch[0];
 		static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>(), keysBefore = new HashSet<KeyCode>();
 		static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
-		static bool mouse, mouseBefore;
+		static bool mouseBefore;
 
 		public static Touch[] touches { get { return (Touch[])touchArray.Clone(); } }
 		public static int touchCount { get { return touchArray.Length; } }
-		public static Touch GetTouch(int index) { return touchArray[index]; }
 		public static Vector3 mousePosition { get; private set; }
 		// the first touch also drives the left mouse button, as Unity's simulateMouseWithTouches does
-		static bool MouseHeld { get { return mouse || touchArray.Length > 0 && touchArray[0].phase != TouchPhase.Ended && touchArray[0].phase != TouchPhase.Canceled; } }
+		static bool MouseHeld { get { return touchArray.Length > 0 && touchArray[0].phase != TouchPhase.Ended && touchArray[0].phase != TouchPhase.Canceled; } }
 		public static bool GetMouseButton(int button) { return button == 0 && MouseHeld; }
 		public static bool GetMouseButtonDown(int button) { return button == 0 && MouseHeld && !mouseBefore; }
 		public static bool GetMouseButtonUp(int button) { return button == 0 && !MouseHeld && mouseBefore; }
 		public static bool GetKey(KeyCode key) { return keys.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return keys.Contains(key) && !keysBefore.Contains(key); }
-		public static bool GetKeyUp(KeyCode key) { return !keys.Contains(key) && keysBefore.Contains(key); }
 		public static float GetAxis(string axisName) { float v; return axes.TryGetValue(axisName, out v) ? v : 0f; }
-		public static bool multiTouchEnabled = true;
 
 		internal static void Reset()
 		{
 			touchArray = new Touch[0]; nextTouches = new Touch[0];
 			keys.Clear(); keysBefore.Clear(); axes.Clear();
-			mouse = mouseBefore = false; mousePosition = Vector3.zero;
+			mouseBefore = false; mousePosition = Vector3.zero;
 		}
 		internal static void SetTouch(Vector2 p, TouchPhase phase) { SetTouches(new[] { p }, phase); }
 		internal static void SetTouches(Vector2[] points, TouchPhase phase)
 		{
-			nextTouches = points.Select((p, i) => new Touch { fingerId = i, position = p, phase = phase, tapCount = 1,
-				deltaPosition = i < touchArray.Length ? p - touchArray[i].position : Vector2.zero }).ToArray();
+			nextTouches = points.Select(p => new Touch { position = p, phase = phase }).ToArray();
 		}
 		internal static void ClearTouches() { nextTouches = new Touch[0]; }
 		internal static void SetKey(KeyCode key, bool down) { if (down) keys.Add(key); else keys.Remove(key); }
 		internal static void SetAxis(string axis, float value) { axes[axis] = value; }
-		/// <summary>The host's mouse: position and left button.</summary>
-		internal static void SetMouse(Vector2 p, bool down) { mousePosition = p; mouse = down; }
 		internal static void BeginFrame()
 		{
 			touchArray = nextTouches;
@@ -92,7 +74,7 @@ namespace UnityEngine
 			keysBefore.Clear(); keysBefore.UnionWith(keys); mouseBefore = MouseHeld;
 			// a touch that began is stationary on the next frame unless the host moves it
 			nextTouches = touchArray.Where(t => t.phase != TouchPhase.Ended && t.phase != TouchPhase.Canceled)
-				.Select(t => { t.phase = TouchPhase.Stationary; t.deltaPosition = Vector2.zero; return t; }).ToArray();
+				.Select(t => { t.phase = TouchPhase.Stationary; return t; }).ToArray();
 		}
 	}
 
@@ -100,19 +82,14 @@ namespace UnityEngine
 	{
 		public static int width = 1024;
 		public static int height = 768;
-		public static float dpi { get { return 160f; } }
 	}
 
-	public enum SystemLanguage { Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English, Estonian, Faroese, Finnish, French, German, Greek, Hebrew, Icelandic, Indonesian, Italian, Japanese, Korean, Latvian, Lithuanian, Norwegian, Polish, Portuguese, Romanian, Russian, SerboCroatian, Slovak, Slovenian, Spanish, Swedish, Thai, Turkish, Ukrainian, Vietnamese, Hungarian, Unknown }
-
-	public enum RuntimePlatform { LinuxPlayer, Android, IPhonePlayer }
+	public enum SystemLanguage { Danish, English }
 
 	public class AsyncOperation : YieldInstruction
 	{
 		internal string level;
 		public bool isDone { get { return Application.loadedLevelName == level; } }
-		public float progress { get { return isDone ? 1f : 0f; } }
-		public bool allowSceneActivation = true;
 	}
 
 	public static class Application
@@ -125,8 +102,6 @@ namespace UnityEngine
 		}
 		public static string loadedLevelName { get; internal set; }
 		public static SystemLanguage systemLanguage { get; set; }
-		public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
-		public static bool isEditor { get { return false; } }
 		public static void LoadLevel(string name) { Engine.RequestLevel(name); }
 		public static AsyncOperation LoadLevelAsync(string name) { Engine.RequestLevel(name); return new AsyncOperation { level = name }; }
 		public static void Quit() { Engine.QuitCount++; }
@@ -158,18 +133,14 @@ namespace UnityEngine
 		static void Set(string key, string v) { Values[key] = v; Save(); }
 		public static bool HasKey(string key) { return Values.ContainsKey(key); }
 		public static void DeleteKey(string key) { if (Values.Remove(key)) Save(); }
-		public static void DeleteAll() { Values.Clear(); Save(); }
 		public static void SetInt(string key, int value) { Set(key, value.ToString(CultureInfo.InvariantCulture)); }
-		public static void SetFloat(string key, float value) { Set(key, value.ToString("R", CultureInfo.InvariantCulture)); }
 		public static void SetString(string key, string value) { Set(key, value.Replace("\n", " ")); }
 		public static int GetInt(string key, int defaultValue = 0) { string v; int r; return Values.TryGetValue(key, out v) && int.TryParse(v, NumberStyles.Integer, CultureInfo.InvariantCulture, out r) ? r : defaultValue; }
-		public static float GetFloat(string key, float defaultValue = 0) { string v; float r; return Values.TryGetValue(key, out v) && float.TryParse(v, NumberStyles.Float, CultureInfo.InvariantCulture, out r) ? r : defaultValue; }
 		public static string GetString(string key, string defaultValue = "") { string v; return Values.TryGetValue(key, out v) ? v : defaultValue; }
 	}
 
 	public static class Debug
 	{
-		public static bool isDebugBuild { get { return true; } }
 		static void Write(string kind, object message)
 		{
 			string line = kind + (message == null ? "Null" : message.ToString());
@@ -177,31 +148,20 @@ namespace UnityEngine
 			if (!Engine.Quiet) Console.WriteLine(line);
 		}
 		public static void Log(object message) { Write("", message); }
-		public static void Log(object message, Object context) { Write("", message); }
 		public static void LogWarning(object message) { Write("Warning: ", message); }
-		public static void LogWarning(object message, Object context) { Write("Warning: ", message); }
 		public static void LogError(object message) { Write("Error: ", message); }
-		public static void LogError(object message, Object context) { Write("Error: ", message); }
-		public static void LogException(Exception e) { Write("Exception: ", e); }
-		public static void DrawLine(Vector3 start, Vector3 end) { }
-		public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration = 0) { }
-		public static void DrawRay(Vector3 start, Vector3 dir) { }
-		public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration = 0) { }
-		public static void Break() { }
 	}
 
 	public static class LayerMask
 	{
 		static readonly string[] names = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "", "Interactable" };
 		public static int NameToLayer(string layerName) { return Array.IndexOf(names, layerName); }
-		public static string LayerToName(int layer) { return layer >= 0 && layer < names.Length ? names[layer] : ""; }
 	}
 
 	/// <summary>Missing art: every load gives a blank placeholder of the asked type, named after the path.</summary>
 	public static class Resources
 	{
 		static readonly Dictionary<string, Object> loaded = new Dictionary<string, Object>();
-		public static Object Load(string path) { return Load(path, typeof(Object)); }
 		public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
 		public static Object Load(string path, Type type)
 		{
@@ -216,10 +176,9 @@ namespace UnityEngine
 			loaded[key] = o;
 			return o;
 		}
-		public static void UnloadUnusedAssets() { }
 	}
 
-	public enum FullScreenMovieControlMode { Full, Minimal, CancelOnInput, Hidden }
+	public enum FullScreenMovieControlMode { CancelOnInput }
 
 	/// <summary>The device's movie player: nothing to show here, it returns at once.</summary>
 	public static class Handheld
@@ -230,6 +189,5 @@ namespace UnityEngine
 			lastMovie = path;
 			return true;
 		}
-		public static void Vibrate() { }
 	}
 }
