@@ -413,7 +413,8 @@ namespace UnityEngine
 			foreach (InvokeItem i in invokes.Where(i => i.at <= Time.time + 1e-5f).ToList())
 			{
 				invokes.Remove(i);
-				if (!i.target.destroyed && i.target.gameObject.live) CallMessage(i.target, i.method, null);
+				// as Unity's, an Invoke still calls a script whose object has been deactivated since
+				if (!i.target.destroyed) CallMessage(i.target, i.method, null);
 			}
 		}
 	}
