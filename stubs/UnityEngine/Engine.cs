@@ -350,6 +350,15 @@ namespace UnityEngine
 
 		// ---- coroutines and Invoke ----
 
+		internal static void StopCoroutines(MonoBehaviour owner)
+		{
+			foreach (Coroutine c in coroutines.Where(c => c.owner == owner).ToList())
+			{
+				c.done = true;
+				coroutines.Remove(c);
+			}
+		}
+
 		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
 		{
 			Coroutine c = new Coroutine { owner = owner, routine = routine };
