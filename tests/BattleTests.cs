@@ -40,8 +40,8 @@ public class BattleTests : TestWorld
 	static void Tap(int x, int y) { Engine.Tap(T(x, y).gameObject); }
 	static void Tap(string name) { Engine.Tap(Obj(name)); }
 	static void Play(float seconds = 4f) { Engine.RunSeconds(seconds); }
-	// Runs until the current action has been shown
-	void Settle() { for (int i = 0; i < 300 && bfi.IsPerformingAction(); i++) Engine.Frame(); }
+	// Runs until the current action has been shown (or it ended the turn)
+	void Settle() { UnitInfo.Teams team = bfi.GetCurrentTeam(); for (int i = 0; i < 300 && bfi.IsPerformingAction() && bfi.GetCurrentTeam() == team; i++) Engine.Frame(); }
 	static string Text(RCLocalization.RCLocalizationInput key) { return RCLocalization.GetString(key); }
 
 	// ---- the jobs ----
@@ -144,10 +144,13 @@ public class BattleTests : TestWorld
 		Assert.Equal(Text(RCLocalization.RCLocalizationInput.EnemyTurn), Obj("FeedbackBattlefield").GetComponentInChildren<UILabel>().text);
 		Assert.Null(Obj("EndTurnButton").GetComponentInChildren<UILabel>());
 		Assert.Contains("|2|3|", File.ReadAllText(Path.Combine(dataPath, "raidcraftunits.rcu")).Replace(" ", ""));
-		Play(20);
+		for (int i = 0; i < 900 && bfi.GetCurrentTeam() != F; i++) Engine.Frame();
+		Tap(1, 0);	// in the pause that starts the turn: not taken
+		Play(2);
 		Assert.Equal(F, bfi.GetCurrentTeam());
 		Assert.Equal(Text(RCLocalization.RCLocalizationInput.YourTurn), Obj("FeedbackBattlefield").GetComponentInChildren<UILabel>().text);
 		Assert.Equal(4, U(2, 3).ActionPoints.GetValue());
+		Assert.Equal(4, U(1, 1).ActionPoints.GetValue());
 	}
 
 	[Fact]

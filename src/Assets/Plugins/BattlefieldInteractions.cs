@@ -1219,6 +1219,7 @@ public class BattlefieldInteractions : BattlefieldInstance
 		{
 			Debug.Log ("No unit");
 		}
+		SetIsPerformingAction(true);
 	}
 
 	/**
