@@ -128,6 +128,7 @@ public class BattleTests : TestWorld
 		Assert.Equal(5, c.Health.GetValue());
 		Assert.True(U(1, 1).HasEndedTurn());
 		Play();
+		Assert.False(bfi.waitingForIconAnimation);
 		foreach (BaseUnit u in new[] { a, b })
 			if (u) Assert.Equal(u.Health.GetValue() / 5f, HealthBars.GetHealthBar(u).GetComponent<UISlider>().sliderValue, 3);
 	}
@@ -308,6 +309,7 @@ public class BattleTests : TestWorld
 		int afterArrow = foe.Health.GetValue();
 		Assert.True(afterArrow < 20);
 		Settle();
+		Assert.Contains(Object.FindObjectsOfType<Transform>(), t => t.name.StartsWith("archerEffects_grp") && t.position == T(3, 2).transform.position);
 		Assert.Equal(E, bfi.GetCurrentTeam());
 		Assert.Equal(afterArrow - 1, foe.Health.GetValue());
 	}
