@@ -1219,6 +1219,7 @@ public class BattlefieldInteractions : BattlefieldInstance
 		{
 			Debug.Log ("No unit");
 		}
+		//The pause pushed above is an action: the queue's end ends it
 		SetIsPerformingAction(true);
 	}
 
