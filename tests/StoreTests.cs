@@ -339,7 +339,7 @@ public class StoreTests : TestWorld
 			popup.SetActive(false);
 
 			Assert.True(Until(() => server.Uploads().Any(l => l.StartsWith("Shop\t") && l.Contains("Category=Gold500"))));
-			Assert.Contains(server.Uploads(), l => l.StartsWith("BuyItem\t") && l.Contains("TypePayment=Premium;Price=5;Item=Gold"));
+			Assert.True(Until(() => server.Uploads().Any(l => l.StartsWith("BuyItem\t") && l.Contains("TypePayment=Premium;Price=5;Item=Gold"))));
 			Assert.True(Until(() => server.Uploads().Any(l => l.StartsWith("Timer\t"))));
 			Assert.False(Directory.Exists(Path.Combine(dataPath, "Logfiles")));
 		}

@@ -246,6 +246,7 @@ namespace UnityEngine
 		public AnimationClip GetClip(string name) { AnimationState s = this[name]; return s == null ? null : s.clip; }
 		public int GetClipCount() { return States.Count; }
 		public bool isPlaying { get { return States.Values.Any(s => s.IsPlaying); } }
+		public bool IsPlaying(string name) { AnimationState s = this[name]; return s != null && s.IsPlaying; }
 		public bool Play(string animation)
 		{
 			AnimationState s = this[animation];

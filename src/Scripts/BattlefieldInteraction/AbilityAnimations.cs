@@ -73,6 +73,7 @@ public static class AbilityAnimations
 			if (animation && animation.GetClip(clip) != null)
 			{
 				animation.Play(clip);
+				played.Add(new KeyValuePair<Animation, string>(animation, clip));
 			}
 		}
 
@@ -83,7 +84,7 @@ public static class AbilityAnimations
 				return true;
 			}
 			// A fallen unit leaves the battlefield when its death clip has played
-			if (animation && animation.isPlaying)
+			if (animation && animation.IsPlaying(clip))
 			{
 				return false;
 			}
@@ -422,16 +423,12 @@ public static class AbilityAnimations
 		}
 	}
 
+	// The clips the queue has started (a unit's own looping clips are not waited for)
+	private static readonly List<KeyValuePair<Animation, string>> played = new List<KeyValuePair<Animation, string>>();
+
 	private static bool AnyCharacterAnimationPlaying()
 	{
-		foreach (BaseUnit u in Object.FindObjectsOfType<BaseUnit>())
-		{
-			Animation a = u.GetComponentInChildren<Animation>();
-			if (a && a.isPlaying)
-			{
-				return true;
-			}
-		}
-		return false;
+		played.RemoveAll(p => !p.Key || !p.Key.IsPlaying(p.Value));
+		return played.Count > 0;
 	}
 }
