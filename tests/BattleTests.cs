@@ -35,6 +35,8 @@ public class BattleTests : TestWorld
 	static BattleScene.Spawn S(int x, int y, UnitInfo.Teams team, UnitInfo.UnitType type) { return new BattleScene.Spawn(x, y, team, type); }
 	static BattleScene.Spawn Foe(int x, int y) { return S(x, y, E, Std); }
 	static GameObject Obj(string name) { return GameObject.Find(name); }
+	// the turn banner hides itself after two seconds of real time, so its text is read whether shown or not
+	static string Banner() { return FeedbackBattlefield.GetInstance().transform.GetChild(1).GetComponent<UILabel>().text; }
 	static BaseTile T(int x, int y) { return BattleScene.Tile(x, y); }
 	static BaseUnit U(int x, int y) { return T(x, y).GetUnit(); }
 	static void Tap(int x, int y) { Engine.Tap(T(x, y).gameObject); }
@@ -142,14 +144,14 @@ public class BattleTests : TestWorld
 		Play(2);
 		Tap("EndTurnButton");
 		Assert.Equal(E, bfi.GetCurrentTeam());
-		Assert.Equal(Text(RCLocalization.RCLocalizationInput.EnemyTurn), Obj("FeedbackBattlefield").GetComponentInChildren<UILabel>().text);
+		Assert.Equal(Text(RCLocalization.RCLocalizationInput.EnemyTurn), Banner());
 		Assert.Null(Obj("EndTurnButton").GetComponentInChildren<UILabel>());
 		Assert.Contains("|2|3|", File.ReadAllText(Path.Combine(dataPath, "raidcraftunits.rcu")).Replace(" ", ""));
 		for (int i = 0; i < 900 && bfi.GetCurrentTeam() != F; i++) Engine.Frame();
 		Tap(1, 0);	// in the pause that starts the turn: not taken
 		Play(2);
 		Assert.Equal(F, bfi.GetCurrentTeam());
-		Assert.Equal(Text(RCLocalization.RCLocalizationInput.YourTurn), Obj("FeedbackBattlefield").GetComponentInChildren<UILabel>().text);
+		Assert.Equal(Text(RCLocalization.RCLocalizationInput.YourTurn), Banner());
 		Assert.Equal(4, U(2, 3).ActionPoints.GetValue());
 		Assert.Equal(4, U(1, 1).ActionPoints.GetValue());
 	}
