@@ -143,6 +143,7 @@ public class SaveTests : TestWorld
 		hero.healthStatus = UnitInfo.HealthStatus.Fallen;
 		hero.Health.SetValue(0);
 		hero.BeginResting();
+		hero.chosenForBattle = true;
 		hero.restStartTime = DateTime.Now - TimeSpan.FromSeconds(15);
 		Assert.True(hero.RestingTimeLeft > 0);
 		hero.SaveData();
@@ -157,7 +158,8 @@ public class SaveTests : TestWorld
 		Assert.False(loaded.isResting);
 		Assert.Equal(UnitInfo.HealthStatus.Default, loaded.healthStatus);
 		Assert.Equal(loaded.Health.GetBaseValue(), loaded.Health.GetValue());
-		Assert.Contains("|0|", File.ReadAllText(Path.Combine(dataPath, "raidcraftunits.rcu")));
+		string[] saved = File.ReadAllText(Path.Combine(dataPath, "raidcraftunits.rcu")).Split('|');
+		Assert.Equal(new[] { "Default", "0" }, new[] { saved[2], saved[17] });
 	}
 
 	[Fact]

@@ -179,6 +179,9 @@ public class StoreTests : TestWorld
 		Engine.Tap(confirm);
 		Assert.Equal(2, Progress.Premium);
 		Assert.Equal(700, Progress.Gold);
+		Engine.Tap(confirm);
+		Assert.Equal(2, Progress.Premium);
+		Assert.True(Flashes(premiumReadOut));
 	}
 
 	[Fact]
@@ -221,7 +224,7 @@ public class StoreTests : TestWorld
 		Assert.Equal(4, Progress.Premium);
 		Assert.Equal(new[] { 1, 1, 0 }, UnitManager.GetAllFriendlyUnits().Select(Boosts<XPBoostAbility>));
 		Assert.Empty(UnitManager.GetAllUnitsChosenForBattle());
-		Assert.All(UnitInfo.LoadUnits().SelectMany(h => h.passiveAbilities), b => Assert.EndsWith(";5", b.Serialize(";")));
+		Assert.Equal(new[] { "5", "5" }, UnitInfo.LoadUnits().SelectMany(h => h.passiveAbilities).Select(b => b.Serialize(";").Split(';').Last()));
 	}
 
 	// the war song screen: stat labels at child 2/2/(1,3,5), buy buttons opening the confirmation box, whose button pays
@@ -283,6 +286,7 @@ public class StoreTests : TestWorld
 		Assert.False(box.activeSelf);
 		Assert.Equal(3, Progress.Premium);
 		Assert.All(UnitManager.GetAllFriendlyUnits(), h => Assert.Equal(1, Boosts<PrepBuff1Ability>(h)));
+		Assert.All(UnitInfo.LoadUnits(), h => Assert.Equal(1, Boosts<PrepBuff1Ability>(h)));
 	}
 
 	[Fact]

@@ -169,7 +169,7 @@ public class WorldMapTests : TestWorld
 	[Fact]
 	public void W2_LetsRaidSavesTheMissionAndLoadsPreparation_LetsNotCloses()
 	{
-		Progress(1);
+		Progress(1, scene: "Tutorial");
 		Hero(UnitInfo.UnitType.Berserker);
 		WorldMapScene();
 		Tap(missions[1]);
@@ -338,11 +338,12 @@ public class WorldMapTests : TestWorld
 	public void RaidLimit_RestingAndChosenRefused_FullRaidFlashesTheMissionsSlots()
 	{
 		Progress(1, units: 2);
-		Hero(UnitInfo.UnitType.Archer, chosen: true);
+		UnitInfo chosen = Hero(UnitInfo.UnitType.Archer, chosen: true);
 		Hero(UnitInfo.UnitType.Archer, resting: true);
 		Hero(UnitInfo.UnitType.Berserker);
 		Hero(UnitInfo.UnitType.Berserker);
 		PrepScene();
+		Assert.Equal(new[] { chosen.unitName, null, null }, Strip());
 		Assert.True(CardOf(0, 1).transform.GetChild(2).gameObject.activeSelf);
 		Tap(CardOf(0, 1));
 		Tap(CardOf(0, 0));
@@ -379,7 +380,7 @@ public class WorldMapTests : TestWorld
 	[Fact]
 	public void W7_RaidButtonLoadsTheMissionsBattleAndLetsRaidKeepsPlaying()
 	{
-		Progress(1, scene: "Mission1");
+		Progress(1, scene: "Mission2");
 		Hero(UnitInfo.UnitType.Archer, chosen: true);
 		Engine.Build("AudioClips", g =>
 		{
@@ -392,7 +393,7 @@ public class WorldMapTests : TestWorld
 		Engine.Frame();
 		AudioManager.Play(AudioName.Music_Map);
 		Tap(raid);
-		Assert.Equal("Mission1", Application.loadedLevelName);
+		Assert.Equal("Mission2", Application.loadedLevelName);
 		Audio[] audios = AudioClips.instance.audios;
 		Assert.True(audios[1].source.isPlaying);
 		Assert.False(audios[2].source.isPlaying);
@@ -509,6 +510,8 @@ public class WorldMapTests : TestWorld
 	public void RewardStages_CountUpLevelUpUnlocksAndTheSaveLeft()
 	{
 		UnitInfo[] heroes = WonBattle(130, 40);
+		Audio levelUp = new Audio(AudioName.Effects_LevelUp) { audioClip = AudioClip.Create("LevelUp", 44100 * 30, 1, 44100, false) };
+		Engine.Build("AudioClips", g => g.AddComponent<AudioClips>().audios = new[] { levelUp });
 		UILabel gold = victory.transform.GetChild(6).GetChild(3).GetComponent<UILabel>();
 		for (int i = 0; i < 500 && !OkButton.activeSelf; i++)
 		{
@@ -519,6 +522,7 @@ public class WorldMapTests : TestWorld
 		Assert.Equal("240", gold.text);
 		Assert.Equal(2, PlayerProgress.instance.Level);
 		Assert.NotEqual(Vector3.zero, victory.transform.localPosition); // level-up shake
+		Assert.True(levelUp.source.isPlaying);
 		Assert.Equal(new[] { "UiPortraitCharShieldMaiden", "UiStatIconAllAroundBoost" },
 			unlocks.GetComponent<Unlocks>().unlockSprites.Take(2).Select(s => s.spriteName));
 		Assert.True(unlocks.transform.GetChild(1).gameObject.activeSelf);
