@@ -65,7 +65,7 @@ namespace UnityEngine
 
 		static void CopyFields(object from, object to, Dictionary<object, object> map, Type type, bool everything = false)
 		{
-			for (Type t = type; t != null && t != typeof(Object) && t != typeof(Component) && t != typeof(MonoBehaviour); t = t.BaseType)
+			for (Type t = type; t != null && t != typeof(Object) && t != typeof(Component) && t != typeof(Behaviour) && t != typeof(MonoBehaviour); t = t.BaseType)
 			{
 				bool engine = everything || IsEngineType(t);
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
@@ -73,7 +73,6 @@ namespace UnityEngine
 					if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false)) continue;
 					if (typeof(Delegate).IsAssignableFrom(f.FieldType)) continue;
 					if (!engine && !f.IsPublic && !f.IsDefined(typeof(SerializeField), false)) continue;
-					if (t == typeof(Behaviour) || (t == typeof(Transform))) { if (f.Name.Contains("enabled")) f.SetValue(to, f.GetValue(from)); continue; }
 					object v;
 					if (CloneValue(f.GetValue(from), map, engine, out v)) f.SetValue(to, v);
 				}

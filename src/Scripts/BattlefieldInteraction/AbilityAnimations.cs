@@ -352,7 +352,7 @@ public static class AbilityAnimations
 
 	public static void PushPassiveAbilityParticle(BaseUnit unit, PassiveAbility ability)
 	{
-		Push(new ParticleItem { unit = unit, path = ability.particleEffect });
+		PushParticleEffectAnimation(unit, ability.particleEffect);
 	}
 
 	public static void PushDamageAnimation(BaseUnit unit, int damage)
