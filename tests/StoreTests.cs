@@ -91,6 +91,20 @@ public class StoreTests : TestWorld
 		});
 	}
 
+	GameObject offer, popup, confirm;
+
+	// an offer, its confirmation popup and confirm button: tap the offer, open the popup (as the game's buttons do), tap confirm
+	void Buy<TOffer, TConfirm>(string amountField, int amount, int cost) where TOffer : MonoBehaviour where TConfirm : MonoBehaviour
+	{
+		offer = Offer<TOffer>(amountField, amount, cost);
+		popup = Popup("Confirmation");
+		confirm = Button("Confirm", popup, g => g.AddComponent<TConfirm>());
+		Engine.Frame();
+		Engine.Tap(offer);
+		popup.SetActive(true);
+		Engine.Tap(confirm);
+	}
+
 	string Confirmation(string field)
 	{
 		return ((UILabel)typeof(ConfirmationsManager).GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(confirmations)).text;
@@ -151,15 +165,8 @@ public class StoreTests : TestWorld
 	public void S2_GetRuneTokens_FreeAsTheGameSays()
 	{
 		Store();
-		GameObject offer = Offer<BuyPremiumDescribtion>("amount", 10, 5);
-		GameObject popup = Popup("PremiumConfirmation");
-		GameObject confirm = Button("Confirm", popup, g => g.AddComponent<BuyPremium>());
-		Engine.Frame();
-
-		Engine.Tap(offer);
+		Buy<BuyPremiumDescribtion, BuyPremium>("amount", 10, 5);
 		Assert.Contains("graduation game", Confirmation("premium"));
-		popup.SetActive(true);
-		Engine.Tap(confirm);
 		Assert.Equal(10, Progress.Premium);
 		Assert.Equal(200, Progress.Gold);
 	}
@@ -168,15 +175,8 @@ public class StoreTests : TestWorld
 	public void S3_BuyGoldWithRuneTokens()
 	{
 		Store(premium: 7);
-		GameObject offer = Offer<BuyGoldDescribtion>("amount", 500, 5);
-		GameObject popup = Popup("GoldConfirmation");
-		GameObject confirm = Button("Confirm", popup, g => g.AddComponent<BuyGold>());
-		Engine.Frame();
-
-		Engine.Tap(offer);
+		Buy<BuyGoldDescribtion, BuyGold>("amount", 500, 5);
 		Assert.StartsWith("500 ", Confirmation("gold"));
-		popup.SetActive(true);
-		Engine.Tap(confirm);
 		Assert.Equal(2, Progress.Premium);
 		Assert.Equal(700, Progress.Gold);
 		Engine.Tap(confirm);
@@ -189,18 +189,12 @@ public class StoreTests : TestWorld
 	{
 		Store(premium: 10, heroes: 3);
 		Make<HeroXPBoostsManager>("HeroXPBoostsManager");
-		GameObject offer = Offer<BuyBoostAllDescribtion>("battles", 3, 2);
-		GameObject popup = Popup("AllConfirmation");
-		GameObject confirm = Button("Confirm", popup, g => g.AddComponent<BuyBoostAll>());
-		Engine.Frame();
-
+		Buy<BuyBoostAllDescribtion, BuyBoostAll>("battles", 3, 2);
+		Assert.Equal("Boost ALL\nheroes the next\n3 battles.", offer.transform.GetChild(1).GetComponent<UILabel>().text);
 		Assert.StartsWith("6 ", offer.transform.GetChild(2).GetComponent<UILabel>().text);
-		Engine.Tap(offer);
 		Assert.EndsWith("For: 6", Confirmation("all"));
-		popup.SetActive(true);
-		Engine.Tap(confirm);
 		Assert.Equal(4, Progress.Premium);
-		Assert.All(UnitManager.GetAllFriendlyUnits(), h => Assert.EndsWith("3", h.passiveAbilities.OfType<XPBoostAbility>().Single().Serialize("|")));
+		Assert.All(UnitInfo.LoadUnits(), h => Assert.EndsWith("3", h.passiveAbilities.OfType<XPBoostAbility>().Single().Serialize("|")));
 	}
 
 	[Fact]
@@ -331,14 +325,7 @@ public class StoreTests : TestWorld
 		using (MetricsServer server = Server()) {
 			Store(premium: 7);
 			Make<MetricsController>("MetricsController");
-			GameObject offer = Offer<BuyGoldDescribtion>("amount", 500, 5);
-			GameObject popup = Popup("GoldConfirmation");
-			GameObject confirm = Button("Confirm", popup, g => g.AddComponent<BuyGold>());
-			Engine.Frame();
-
-			Engine.Tap(offer);
-			popup.SetActive(true);
-			Engine.Tap(confirm);
+			Buy<BuyGoldDescribtion, BuyGold>("amount", 500, 5);
 			Engine.Frames(5);
 			popup.SetActive(false);
 
@@ -383,14 +370,7 @@ public class StoreTests : TestWorld
 	{
 		Store(premium: 5, heroes: 3);
 		Make<HeroXPBoostsManager>("HeroXPBoostsManager");
-		GameObject offer = Offer<BuyBoostAllDescribtion>("battles", 2, 2);
-		GameObject popup = Popup("AllConfirmation");
-		GameObject confirm = Button("Confirm", popup, g => g.AddComponent<BuyBoostAll>());
-		Engine.Frame();
-
-		Engine.Tap(offer);
-		popup.SetActive(true);
-		Engine.Tap(confirm);
+		Buy<BuyBoostAllDescribtion, BuyBoostAll>("battles", 2, 2);
 		Assert.Equal(5, Progress.Premium);
 		Assert.All(UnitManager.GetAllFriendlyUnits(), h => Assert.Equal(0, Boosts<XPBoostAbility>(h)));
 		Assert.True(Flashes(premiumReadOut));

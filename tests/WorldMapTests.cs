@@ -494,11 +494,13 @@ public class WorldMapTests : TestWorld
 	[Fact]
 	public void W9_TapSkipsTheCountAndOkLoadsWorldMap()
 	{
-		WonBattle(130, 150);
+		UnitInfo[] heroes = WonBattle(130, 150);
 		Engine.Frame();
 		Tap(victory.transform.GetChild(0).gameObject);
 		for (int i = 0; i < 100 && !OkButton.activeSelf; i++) Engine.Frame();
 		Assert.True(OkButton.activeSelf);
+		Assert.Equal(new[] { 2, 2 }, heroes.Select(h => h.Level));
+		Assert.Equal(new[] { 10, 10 }, heroes.Select(h => h.ExperiencePoints));
 		Assert.Equal(2, PlayerProgress.instance.Level);
 		Assert.Equal(10, PlayerProgress.instance.ExpCurrent);
 		Assert.Equal(350, PlayerProgress.instance.Gold);

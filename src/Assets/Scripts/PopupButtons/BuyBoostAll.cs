@@ -32,6 +32,7 @@ public class BuyBoostAll : MonoBehaviour
 				foreach(UnitInfo unit in UnitManager.GetAllFriendlyUnits())
 				{
 					unit.passiveAbilities.Add(new XPBoostAbility(battles));
+					unit.SaveData();
 				}
 				
 				boost.BuyItem("BuyBoostAll" + battles, cost, "Premium");

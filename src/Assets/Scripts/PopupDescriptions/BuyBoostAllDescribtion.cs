@@ -15,12 +15,12 @@ public class BuyBoostAllDescribtion : MonoBehaviour
 	{
 		describtionLabel = transform.GetChild(1).GetComponent<UILabel>();
 		costLabel = transform.GetChild(2).GetComponent<UILabel>();
+		english = RCLocalization.GetCurrentLanguage() == RCLocalization.LocalizationLanguage.English;
 		Singleton<UnitManager>.instance.UnitsLoadedEvent += instance_UnitsLoadedEvent;
 	}
 	
 	void Start()
 	{
-		english = RCLocalization.GetCurrentLanguage() == RCLocalization.LocalizationLanguage.English;
 		Singleton<TouchEventHandler>.instance.TouchEvent += TouchHandler;
 	}
 

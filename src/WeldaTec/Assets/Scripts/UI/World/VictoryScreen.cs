@@ -541,20 +541,12 @@ public class VictoryScreen : Singleton<VictoryScreen>
         {
             PlayerProgress.instance.ExpCurrent += StaticInfo.xpToGive;
             PlayerProgress.instance.Gold += StaticInfo.goldToGive;
-            foreach (UnitInfo unit in StaticInfo.GetUnitsInBattle())
-            {
-                unit.ExperiencePoints += StaticInfo.xpToGive;
-            }
             stage = 3;
         }
         else if (stage == 1)
         {
             PlayerProgress.instance.ExpCurrent += expLeft;
             PlayerProgress.instance.Gold += goldLeft;
-            foreach (UnitInfo unit in StaticInfo.GetUnitsInBattle())
-            {
-                unit.ExperiencePoints += expLeft;
-            }
             stage = 3;
         }
         else if (stage > 1 && stage < 4)
