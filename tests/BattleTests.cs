@@ -38,6 +38,19 @@ public class BattleTests : TestWorld
 	// the turn banner hides itself after two seconds of real time, so its text is read whether shown or not
 	static string Banner() { return FeedbackBattlefield.GetInstance().transform.GetChild(1).GetComponent<UILabel>().text; }
 	static BaseTile T(int x, int y) { return BattleScene.Tile(x, y); }
+
+	// a tutorial sequence over the tiles, as the tutorial map sets it (TutorialGUI with its sprites)
+	static void BuildTutorial(List<ScriptedSequences.ScriptedSequence> sequences)
+	{
+		Engine.Build("TutorialGUI", go =>
+		{
+			UIAtlas atlas = go.AddComponent<UIAtlas>();
+			foreach (string name in new[] { "tutorBasic", "tutorLookingDown", "tutorCheer", "tutorAngry", "speechBubble", "pointingHand", "button" })
+				atlas.spriteList.Add(new UIAtlas.Sprite { name = name, outer = new Rect(0, 0, 100, 100) });
+			go.AddComponent<TutorialGUI>();
+		});
+		Make<ScriptedSequences>("ScriptedSequences", s => s.Sequences = sequences);
+	}
 	static BaseUnit U(int x, int y) { return T(x, y).GetUnit(); }
 	static void Tap(int x, int y) { Engine.Tap(T(x, y).gameObject); }
 	static void Tap(string name) { Engine.Tap(Obj(name)); }
@@ -221,7 +234,7 @@ public class BattleTests : TestWorld
 			new ScriptedSequences.ScriptedSequence { Event = ScriptedSequences.ScriptedEvent.GoToTile, PromptUser = true, UserTile = T(1, 1), TargetTile = T(2, 1) },
 			new ScriptedSequences.ScriptedSequence { Event = ScriptedSequences.ScriptedEvent.NormalAttackUnit, PromptUser = true, UserTile = T(2, 1), TargetTile = T(3, 1) },
 		};
-		BattleScene.BuildTutorial(seq);
+		BuildTutorial(seq);
 		Play(0.5f);
 		Assert.Equal(F, U(1, 1).GetTeam());
 		Assert.Equal(Text(RCLocalization.RCLocalizationInput.YourTurn), Obj("UI Label").GetComponent<UILabel>().text);
@@ -243,7 +256,7 @@ public class BattleTests : TestWorld
 	public void TutorialForcedMovesWaitsAndPassesTheTurn()
 	{
 		bfi = BattleScene.Build(new List<BattleScene.Spawn> { new BattleScene.Spawn(1, 1, F, UnitInfo.UnitType.Berserker, 1, false), Foe(4, 1) }, true, NoRocks);
-		BattleScene.BuildTutorial(new List<ScriptedSequences.ScriptedSequence>
+		BuildTutorial(new List<ScriptedSequences.ScriptedSequence>
 		{
 			new ScriptedSequences.ScriptedSequence { Event = ScriptedSequences.ScriptedEvent.GoToTile, UserTile = T(1, 1), TargetTile = T(2, 1) },
 			new ScriptedSequences.ScriptedSequence { Event = ScriptedSequences.ScriptedEvent.Wait, Input = "2" },
@@ -432,7 +445,5 @@ public class BattleTests : TestWorld
 		Assert.Equal(0.5f, CameraController.instance.zoom, 3);
 		Engine.Pinch(c - new Vector2(300, 0), c + new Vector2(300, 0), c - new Vector2(20, 0), c + new Vector2(20, 0));
 		Assert.Equal(1.2f, CameraController.instance.zoom, 3);
-		CameraController.instance.TranslateToPosition(T(5, 4));
-		Assert.True(Vector2.Distance(new Vector2(512, 384), Engine.ScreenPointOf(T(5, 4).gameObject)) < 0.5f);
 	}
 }

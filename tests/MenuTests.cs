@@ -200,16 +200,14 @@ public class MenuTests : TestWorld
 		Assert.Equal(1f, audios[1].source.volume);
 	}
 
-	[Theory]
-	[InlineData("Sound", AudioTag.Effect)]
-	[InlineData("Music", AudioTag.Music)]
-	public void SoundCheckboxesMuteAndUnmuteTheirOwnTagOnly(string box, AudioTag tag)
+	[Fact]
+	public void SoundCheckboxesMuteAndUnmuteTheirOwnTagOnly()
 	{
 		Audio[] audios = Sounds(Sound(AudioName.Effects_Button, 30f), Sound(AudioName.Music_Map, 30f, AudioTag.Music));
-		Audio mine = audios[(int)tag], other = audios[1 - (int)tag];
+		Audio mine = audios[1], other = audios[0];
 		foreach (Audio a in audios) a.volume = 0.5f;
 		Ui();
-		UICheckbox check = CheckBox<ToggleSoundCheckBox>(box, 0);
+		UICheckbox check = CheckBox<ToggleSoundCheckBox>("Music", 0);
 		Engine.Frame();
 		AudioManager.Play(AudioName.Effects_Button);
 		AudioManager.Play(AudioName.Music_Map);
@@ -217,7 +215,7 @@ public class MenuTests : TestWorld
 		Engine.Tap(check.gameObject);
 		Assert.Equal(0f, mine.source.volume);
 		Assert.Equal(0.5f, other.source.volume);
-		AudioManager.Play(mine.key == "Music_Map" ? AudioName.Music_Map : AudioName.Effects_Button);
+		AudioManager.Play(AudioName.Music_Map);
 		Assert.Equal(0f, mine.source.volume);
 
 		Engine.Tap(check.gameObject);

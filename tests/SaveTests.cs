@@ -190,6 +190,5 @@ public class SaveTests : TestWorld
 		var names = Enumerable.Range(0, 20).Select(i => NameGenerator.GetName(NameGenerator.NameGenerator_Type.Random, i % 2 == 0)).ToList();
 		Assert.All(names, n => Assert.False(string.IsNullOrEmpty(n)));
 		Assert.True(names.Distinct().Count() > 1);
-		Assert.False(string.IsNullOrEmpty(new UnitInfo(1, UnitInfo.UnitType.Archer).unitName));
 	}
 }

@@ -47,11 +47,7 @@ public class CameraController : Singleton<CameraController>
 	public void ZoomCamera(float newZoom)
 	{
 		TouchEventHandler touch = Singleton<TouchEventHandler>.instance;
-		if (touch)
-		{
-			newZoom = Mathf.Clamp(newZoom, touch.maxZoomIn, touch.maxZoomOut);
-		}
-		SetZoom(newZoom);
+		SetZoom(Mathf.Clamp(newZoom, touch.maxZoomIn, touch.maxZoomOut));
 	}
 
 	/// <summary>

@@ -1,7 +1,7 @@
 // Stand-in for the game's metrics server (not in the repository): a small HTTP server on this machine.
 // A POST (the form the game's Database sends: fields "action" and "data") is stored as one line
 // "action<TAB>data" in a file; any other request is the time request and gets the server's time.
-// Start by hand: dotnet run --project stubs/MetricsServer [port] [file]   (or METRICS_PORT / METRICS_FILE)
+// Start by hand: dotnet run --project stubs/MetricsServer [port] [file]
 using System;
 using System.Globalization;
 using System.IO;
@@ -89,9 +89,7 @@ public class MetricsServer : IDisposable
 
 	static void Main(string[] args)
 	{
-		string port = args.Length > 0 ? args[0] : Environment.GetEnvironmentVariable("METRICS_PORT");
-		string file = args.Length > 1 ? args[1] : Environment.GetEnvironmentVariable("METRICS_FILE");
-		MetricsServer server = new MetricsServer(string.IsNullOrEmpty(port) ? DefaultPort : int.Parse(port), string.IsNullOrEmpty(file) ? "metrics.txt" : file);
+		MetricsServer server = new MetricsServer(args.Length > 0 ? int.Parse(args[0]) : DefaultPort, args.Length > 1 ? args[1] : "metrics.txt");
 		Console.WriteLine("Metrics server stand-in on " + server.Address + ", uploads go to " + Path.GetFullPath(server.FilePath) + " (Ctrl+C stops it)");
 		Thread.Sleep(Timeout.Infinite);
 	}

@@ -12,27 +12,19 @@ namespace UnityEngine
 	{
 		internal static Object Instantiate(Object original, Vector3? position, Quaternion? rotation)
 		{
-			if (original is GameObject || original is Component)
-			{
-				GameObject source = original as GameObject ?? ((Component)original).gameObject;
-				var map = new Dictionary<object, object>();
-				GameObject copy = CopyObjects(source, null, map);
-				foreach (var pair in map.ToList())
-					if (pair.Key is Component && !(pair.Key is Transform)) CopyFields(pair.Key, pair.Value, map, pair.Key.GetType());
-				copy.name = source.name + "(Clone)";
-				if (position.HasValue) copy.transform.position = position.Value;
-				if (rotation.HasValue) copy.transform.rotation = rotation.Value;
-				if (!position.HasValue) copy.transform.position = source.transform.position;
-				if (!rotation.HasValue) copy.transform.rotation = source.transform.rotation;
-				copy.transform.localScale = source.transform.localScale;
-				if (copy.live) Engine.ApplyLiveStates(copy, new Dictionary<Component, bool>());
-				return (Object)map[original];
-			}
-			Object asset = (Object)Activator.CreateInstance(original.GetType(), true);
-			var m = new Dictionary<object, object>();
-			CopyFields(original, asset, m, original.GetType(), true);
-			asset.name = original.name + "(Clone)";
-			return asset;
+			GameObject source = (GameObject)original;
+			var map = new Dictionary<object, object>();
+			GameObject copy = CopyObjects(source, null, map);
+			foreach (var pair in map.ToList())
+				if (pair.Key is Component && !(pair.Key is Transform)) CopyFields(pair.Key, pair.Value, map, pair.Key.GetType());
+			copy.name = source.name + "(Clone)";
+			if (position.HasValue) copy.transform.position = position.Value;
+			if (rotation.HasValue) copy.transform.rotation = rotation.Value;
+			if (!position.HasValue) copy.transform.position = source.transform.position;
+			if (!rotation.HasValue) copy.transform.rotation = source.transform.rotation;
+			copy.transform.localScale = source.transform.localScale;
+			if (copy.live) Engine.ApplyLiveStates(copy, new Dictionary<Component, bool>());
+			return copy;
 		}
 
 		static GameObject CopyObjects(GameObject source, Transform parent, Dictionary<object, object> map)
@@ -63,11 +55,11 @@ namespace UnityEngine
 
 		static bool IsEngineType(Type t) { return t.Assembly == typeof(Object).Assembly; }
 
-		static void CopyFields(object from, object to, Dictionary<object, object> map, Type type, bool everything = false)
+		static void CopyFields(object from, object to, Dictionary<object, object> map, Type type)
 		{
 			for (Type t = type; t != null && t != typeof(Object) && t != typeof(Component) && t != typeof(Behaviour) && t != typeof(MonoBehaviour); t = t.BaseType)
 			{
-				bool engine = everything || IsEngineType(t);
+				bool engine = IsEngineType(t);
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
 					if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false)) continue;

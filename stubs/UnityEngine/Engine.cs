@@ -81,15 +81,15 @@ namespace UnityEngine
 				if (!m.started && m.isActiveAndEnabled && !m.destroyed && m.gameObject.live)
 				{
 					m.started = true;
-					object r = CallMessage(m, "Start", null);
+					object r = CallMessage(m, "Start");
 					if (r is IEnumerator) StartCoroutine(m, (IEnumerator)r);
 				}
 			foreach (MonoBehaviour m in scripts)
-				if (m.started && m.isActiveAndEnabled && !m.destroyed && m.gameObject.live) CallMessage(m, "Update", null);
+				if (m.started && m.isActiveAndEnabled && !m.destroyed && m.gameObject.live) CallMessage(m, "Update");
 			RunInvokes();
 			StepCoroutines(false);
 			foreach (MonoBehaviour m in LiveScripts())
-				if (m.started && m.isActiveAndEnabled && !m.destroyed && m.gameObject.live) CallMessage(m, "LateUpdate", null);
+				if (m.started && m.isActiveAndEnabled && !m.destroyed && m.gameObject.live) CallMessage(m, "LateUpdate");
 			StepCoroutines(true);
 			RunDestroys();
 			if (pendingLevel != null) LoadNow();
@@ -213,12 +213,12 @@ namespace UnityEngine
 			if (!m.awoken)
 			{
 				m.awoken = true;
-				CallMessage(m, "Awake", null);
+				CallMessage(m, "Awake");
 			}
 			if (m.enabled && !m.onEnabled && !m.destroyed && m.gameObject.live)
 			{
 				m.onEnabled = true;
-				CallMessage(m, "OnEnable", null);
+				CallMessage(m, "OnEnable");
 			}
 		}
 
@@ -230,7 +230,7 @@ namespace UnityEngine
 			if (m.onEnabled)
 			{
 				m.onEnabled = false;
-				CallMessage(m, "OnDisable", null);
+				CallMessage(m, "OnDisable");
 			}
 		}
 
@@ -240,7 +240,7 @@ namespace UnityEngine
 			else if (m.onEnabled)
 			{
 				m.onEnabled = false;
-				CallMessage(m, "OnDisable", null);
+				CallMessage(m, "OnDisable");
 			}
 		}
 
@@ -291,8 +291,8 @@ namespace UnityEngine
 			{
 				coroutines.RemoveAll(co => co.owner == m);
 				invokes.RemoveAll(i => i.target == m);
-				if (callbacks && m.onEnabled) { m.onEnabled = false; CallMessage(m, "OnDisable", null); }
-				if (callbacks && m.awoken) CallMessage(m, "OnDestroy", null);
+				if (callbacks && m.onEnabled) { m.onEnabled = false; CallMessage(m, "OnDisable"); }
+				if (callbacks && m.awoken) CallMessage(m, "OnDestroy");
 			}
 			c.destroyed = true;
 		}
@@ -327,19 +327,13 @@ namespace UnityEngine
 			return m;
 		}
 
-		internal static object CallMessage(MonoBehaviour target, string name, object arg)
+		internal static object CallMessage(MonoBehaviour target, string name)
 		{
 			MethodInfo m = FindMethod(target.GetType(), name, 0);
-			object[] args = null;
-			if (arg != null)
-			{
-				MethodInfo m1 = FindMethod(target.GetType(), name, 1);
-				if (m1 != null && m1.GetParameters()[0].ParameterType.IsInstanceOfType(arg)) { m = m1; args = new[] { arg }; }
-			}
 			if (m == null) return null;
 			try
 			{
-				return m.Invoke(target, args);
+				return m.Invoke(target, null);
 			}
 			catch (TargetInvocationException e)
 			{
@@ -423,7 +417,7 @@ namespace UnityEngine
 			{
 				invokes.Remove(i);
 				// as Unity's, an Invoke still calls a script whose object has been deactivated since
-				if (!i.target.destroyed) CallMessage(i.target, i.method, null);
+				if (!i.target.destroyed) CallMessage(i.target, i.method);
 			}
 		}
 	}

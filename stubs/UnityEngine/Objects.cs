@@ -130,7 +130,7 @@ namespace UnityEngine
 			// as Unity's, messages are not sent to inactive objects
 			if (!activeInHierarchy) return;
 			foreach (MonoBehaviour m in components.OfType<MonoBehaviour>().ToList())
-				if (!m.destroyed) Engine.CallMessage(m, methodName, null);
+				if (!m.destroyed) Engine.CallMessage(m, methodName);
 		}
 
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
@@ -162,7 +162,7 @@ namespace UnityEngine
 		public GameObject gameObject { get { return go; } }
 		public Transform transform { get { return go != null ? go.transform : null; } }
 		public override string name { get { return go != null ? go.name : base.name; } set { if (go != null) go.name = value; else base.name = value; } }
-		public string tag { get { return go.tag; } set { go.tag = value; } }
+		public string tag { get { return go.tag; } }
 
 		public T GetComponent<T>() { return go.GetComponent<T>(); }
 		public T GetComponentInChildren<T>() { return go.GetComponentInChildren<T>(); }
@@ -270,7 +270,7 @@ namespace UnityEngine
 		{
 			get { return parentField == null ? localScale : Vector3.Scale(parentField.lossyScale, localScale); }
 		}
-		public Vector3 forward { get { return rotation * Vector3.forward; } set { rotation = Quaternion.LookRotation(value); } }
+		public Vector3 forward { get { return rotation * Vector3.forward; } }
 		public Vector3 right { get { return rotation * Vector3.right; } }
 		public Vector3 up { get { return rotation * Vector3.up; } }
 

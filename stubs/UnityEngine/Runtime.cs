@@ -13,14 +13,13 @@ namespace UnityEngine
 		static float levelStart;
 		public static float time { get; private set; }
 		public static float deltaTime { get; private set; }
-		public static float timeScale = 1f;
 		public static float timeSinceLevelLoad { get { return time - levelStart; } }
-		internal static void Reset() { time = 0; deltaTime = 0; levelStart = 0; timeScale = 1f; }
-		internal static void Advance(float dt) { deltaTime = dt * timeScale; time += deltaTime; }
+		internal static void Reset() { time = 0; deltaTime = 0; levelStart = 0; }
+		internal static void Advance(float dt) { deltaTime = dt; time += deltaTime; }
 		internal static void LevelLoaded() { levelStart = time; }
 	}
 
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+	public enum TouchPhase { Began, Moved, Stationary, Ended }
 
 	public struct Touch
 	{
@@ -42,7 +41,7 @@ namespace UnityEngine
 		public static int touchCount { get { return touchArray.Length; } }
 		public static Vector3 mousePosition { get; private set; }
 		// the first touch also drives the left mouse button, as Unity's simulateMouseWithTouches does
-		static bool MouseHeld { get { return touchArray.Length > 0 && touchArray[0].phase != TouchPhase.Ended && touchArray[0].phase != TouchPhase.Canceled; } }
+		static bool MouseHeld { get { return touchArray.Length > 0 && touchArray[0].phase != TouchPhase.Ended; } }
 		public static bool GetMouseButton(int button) { return button == 0 && MouseHeld; }
 		public static bool GetMouseButtonDown(int button) { return button == 0 && MouseHeld && !mouseBefore; }
 		public static bool GetMouseButtonUp(int button) { return button == 0 && !MouseHeld && mouseBefore; }
@@ -73,7 +72,7 @@ namespace UnityEngine
 		{
 			keysBefore.Clear(); keysBefore.UnionWith(keys); mouseBefore = MouseHeld;
 			// a touch that began is stationary on the next frame unless the host moves it
-			nextTouches = touchArray.Where(t => t.phase != TouchPhase.Ended && t.phase != TouchPhase.Canceled)
+			nextTouches = touchArray.Where(t => t.phase != TouchPhase.Ended)
 				.Select(t => { t.phase = TouchPhase.Stationary; return t; }).ToArray();
 		}
 	}

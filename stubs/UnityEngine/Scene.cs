@@ -142,11 +142,9 @@ namespace UnityEngine
 	public class Material : Object
 	{
 		public Color color = Color.white;
-		public Texture mainTexture;
-		public Shader shader;
 		public Material() { }
-		public Material(Material source) { color = source.color; mainTexture = source.mainTexture; shader = source.shader; name = source.name; }
-		public Material(Shader shader) { this.shader = shader; }
+		public Material(Material source) { color = source.color; name = source.name; }
+		public Material(Shader shader) { }
 	}
 
 	public class Renderer : Component
@@ -165,9 +163,7 @@ namespace UnityEngine
 	public class MeshRenderer : Renderer { }
 	public class SkinnedMeshRenderer : Renderer { }
 
-	public class GUIElement : Behaviour { }
-
-	public class GUITexture : GUIElement
+	public class GUITexture : Behaviour
 	{
 		public Texture texture;
 	}

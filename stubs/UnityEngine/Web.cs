@@ -19,11 +19,9 @@ namespace UnityEngine
 		string body;
 		string failure;
 
-		public string url { get; private set; }
 		public WWW(string url) : this(url, (WWWForm)null) { }
 		public WWW(string url, WWWForm form)
 		{
-			this.url = url;
 			task = Task.Run(async () =>
 			{
 				try

@@ -92,10 +92,6 @@ public class AbilityButtonAnchor : MonoBehaviour
 	private void UpdateIcon(int i)
 	{
 		UISprite icon = buttons[i].GetComponent<UISprite>();
-		if (icon == null)
-		{
-			return;
-		}
 		icon.spriteName = IconName(abilities[i]);
 		icon.color = abilities[i].OnCooldown ? new Color(90f / 255f, 90f / 255f, 90f / 255f) : Color.white;
 	}

@@ -47,10 +47,7 @@ public class BattlefieldButtons : MonoBehaviour
 	private void UpdateVisibility()
 	{
 		bool shown = IsShown();
-		if (collider != null)
-		{
-			collider.enabled = shown;
-		}
+		collider.enabled = shown;
 		foreach (Transform child in transform)
 		{
 			child.gameObject.SetActive(shown);

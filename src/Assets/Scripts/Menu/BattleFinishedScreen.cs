@@ -9,7 +9,6 @@ public class BattleFinishedScreen : MonoBehaviour
 	static BattleFinishedScreen staticRef;
 
 	UILabel label;
-	bool loading;
 
 	void Awake()
 	{
@@ -38,15 +37,10 @@ public class BattleFinishedScreen : MonoBehaviour
 
 	void ScreenTouchEvent(TouchGesture touchGesture)
 	{
-		if (!gameObject.activeInHierarchy || loading || touchGesture.gestureType != GestureType.Tap)
+		if (touchGesture.gestureType != GestureType.Tap || touchGesture.gameObject != gameObject)
 		{
 			return;
 		}
-		if (touchGesture.gameObject != gameObject)
-		{
-			return;
-		}
-		loading = true;
 		AudioManager.Play(AudioName.Effects_Button);
 		SceneManager.instance.ChangeScene("VictoryScreen");
 	}

@@ -14,7 +14,7 @@ public static class AStarNavigation
 	/// </summary>
 	public static List<BaseTile> AStarPath(BaseTile from, BaseTile to, BattlefieldInstance field, BaseUnit unit, bool targetHoldsUnit = false, bool blockedByUnits = true)
 	{
-		if (ReferenceEquals(from, null) || ReferenceEquals(to, null) || ReferenceEquals(field, null))
+		if (ReferenceEquals(to, null))
 		{
 			return null;
 		}

@@ -8,38 +8,32 @@ using UnityEngine;
 /// </summary>
 public class Logfile
 {
-	/// <summary>
-	/// What each line of the log starts with.
-	/// </summary>
-	public enum LoggingType
-	{
-		Time
-	};
+    /// <summary>
+    /// What each line of the log starts with.
+    /// </summary>
+    public enum LoggingType
+    {
+        Time
+    };
 
-	LoggingType loggingType;
-	string folderPath;
-	string filePath;
+    string folderPath;
+    string filePath;
 
-	/// <summary>
-	/// A log in the file "name.txt" of the folder "folder" in the persistent data path.
-	/// </summary>
-	public Logfile(string name, string folder, LoggingType type)
-	{
-		this.loggingType = type;
-		this.folderPath = Path.Combine(Application.persistentDataPath, folder);
-		this.filePath = Path.Combine(folderPath, name + ".txt");
-	}
+    /// <summary>
+    /// A log in the file "name.txt" of the folder "folder" in the persistent data path.
+    /// </summary>
+    public Logfile(string name, string folder, LoggingType type)
+    {
+        this.folderPath = Path.Combine(Application.persistentDataPath, folder);
+        this.filePath = Path.Combine(folderPath, name + ".txt");
+    }
 
-	/// <summary>
-	/// Appends the line to the log, after the time it is written ("yyyy-MM-dd HH:mm:ss" and a tab).
-	/// </summary>
-	public void WriteToLog(string line)
-	{
-		Directory.CreateDirectory(folderPath);
-		string stamp = string.Empty;
-		if (loggingType == LoggingType.Time) {
-			stamp = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "\t";
-		}
-		File.AppendAllText(filePath, stamp + line + Environment.NewLine);
-	}
+    /// <summary>
+    /// Appends the line to the log, after the time it is written ("yyyy-MM-dd HH:mm:ss" and a tab).
+    /// </summary>
+    public void WriteToLog(string line)
+    {
+        Directory.CreateDirectory(folderPath);
+        File.AppendAllText(filePath, DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "\t" + line + Environment.NewLine);
+    }
 }

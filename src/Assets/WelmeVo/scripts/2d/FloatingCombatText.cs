@@ -27,9 +27,6 @@ public class FloatingCombatText : Singleton<FloatingCombatText>
 
 	public void ShowText(BaseUnit unit, string message, Color color)
 	{
-		if (unit == null)
-			return;
-
 		GameObject go = new GameObject("Combat Text");
 		go.transform.position = unit.transform.position + Vector3.up * height;
 		UILabel label = go.AddComponent<UILabel>();
@@ -49,10 +46,9 @@ public class FloatingCombatText : Singleton<FloatingCombatText>
 		{
 			CombatText text = texts[i];
 			text.timeLeft -= Time.deltaTime;
-			if (text.gameObject == null || text.timeLeft <= 0)
+			if (text.timeLeft <= 0)
 			{
-				if (text.gameObject != null)
-					Destroy(text.gameObject);
+				Destroy(text.gameObject);
 				texts.RemoveAt(i);
 			}
 			else

@@ -36,10 +36,6 @@ public class WorldMap_Battlefield : MonoBehaviour
     /// </summary>
     public void ShowProgress(bool open, bool won)
     {
-        UISprite dot = GetComponent<UISprite>();
-        if (dot)
-        {
-            dot.color = !open ? lockedColor : won ? Color.green : Color.white;
-        }
+        GetComponent<UISprite>().color = !open ? lockedColor : won ? Color.green : Color.white;
     }
 }
