@@ -315,21 +315,21 @@ namespace UnityEngine
 
 		// ---- messages ----
 
-		internal static MethodInfo FindMethod(Type type, string name, int args)
+		static MethodInfo FindMethod(Type type, string name)
 		{
-			string key = type.FullName + "." + name + "/" + args;
+			string key = type.FullName + "." + name;
 			MethodInfo m;
 			if (methods.TryGetValue(key, out m)) return m;
 			for (Type t = type; t != null && m == null; t = t.BaseType)
 				m = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-					.FirstOrDefault(x => x.Name == name && x.GetParameters().Length == args && !x.IsGenericMethod);
+					.FirstOrDefault(x => x.Name == name && x.GetParameters().Length == 0 && !x.IsGenericMethod);
 			methods[key] = m;
 			return m;
 		}
 
 		internal static object CallMessage(MonoBehaviour target, string name)
 		{
-			MethodInfo m = FindMethod(target.GetType(), name, 0);
+			MethodInfo m = FindMethod(target.GetType(), name);
 			if (m == null) return null;
 			try
 			{
