@@ -38,6 +38,13 @@ public class BattleTests : TestWorld
 	// the turn banner hides itself after two seconds of real time, so its text is read whether shown or not
 	static string Banner() { return FeedbackBattlefield.GetInstance().transform.GetChild(1).GetComponent<UILabel>().text; }
 	static BaseTile T(int x, int y) { return BattleScene.Tile(x, y); }
+	static BaseUnit U(int x, int y) { return T(x, y).GetUnit(); }
+	static void Tap(int x, int y) { Engine.Tap(T(x, y).gameObject); }
+	static void Tap(string name) { Engine.Tap(Obj(name)); }
+	static void Play(float seconds = 4f) { Engine.RunSeconds(seconds); }
+	// Runs until the current action has been shown (or it ended the turn)
+	void Settle() { UnitInfo.Teams team = bfi.GetCurrentTeam(); for (int i = 0; i < 300 && bfi.IsPerformingAction() && bfi.GetCurrentTeam() == team; i++) Engine.Frame(); }
+	static string Text(RCLocalization.RCLocalizationInput key) { return RCLocalization.GetString(key); }
 
 	// a tutorial sequence over the tiles, as the tutorial map sets it (TutorialGUI with its sprites)
 	static void BuildTutorial(List<ScriptedSequences.ScriptedSequence> sequences)
@@ -51,13 +58,6 @@ public class BattleTests : TestWorld
 		});
 		Make<ScriptedSequences>("ScriptedSequences", s => s.Sequences = sequences);
 	}
-	static BaseUnit U(int x, int y) { return T(x, y).GetUnit(); }
-	static void Tap(int x, int y) { Engine.Tap(T(x, y).gameObject); }
-	static void Tap(string name) { Engine.Tap(Obj(name)); }
-	static void Play(float seconds = 4f) { Engine.RunSeconds(seconds); }
-	// Runs until the current action has been shown (or it ended the turn)
-	void Settle() { UnitInfo.Teams team = bfi.GetCurrentTeam(); for (int i = 0; i < 300 && bfi.IsPerformingAction() && bfi.GetCurrentTeam() == team; i++) Engine.Frame(); }
-	static string Text(RCLocalization.RCLocalizationInput key) { return RCLocalization.GetString(key); }
 
 	// ---- the jobs ----
 
