@@ -87,6 +87,11 @@ public class BattleTests : TestWorld
 		Assert.Equal(UnitInfo.UnitType.Berserker, U(2, 0).MyType);
 		Assert.Equal(UnitInfo.UnitType.Archer, U(1, 3).MyType);
 		Assert.Equal(E, bfi.GetCurrentTeam());
+		BaseUnit berserker = U(2, 0);
+		Assert.True(T(3, 1).MoveUnitToTile(berserker, true));	// a load's override puts a unit even on a rock
+		Assert.Same(berserker, U(3, 1));
+		Assert.Same(T(3, 1), berserker.GetTile());
+		Assert.False(T(2, 0).HasUnit());
 	}
 
 	[Fact]
@@ -342,6 +347,8 @@ public class BattleTests : TestWorld
 		Assert.Equal(6, hero.GetMoveToPathCost(path));
 		Assert.Equal(new[] { T(2, 4), T(3, 5) }, AStarNavigation.AStarPath(T(2, 4), T(3, 5), bfi, hero));
 		Assert.Equal(2, T(2, 4).GetCostBetweenTwoTouchingTiles(T(3, 5)));
+		Assert.Equal(2, bfi.GetTileDistance(T(2, 4).GetPosition(), T(3, 5).GetPosition()));
+		Assert.Equal(4, bfi.GetTileDistance(T(2, 2).GetPosition(), T(5, 1).GetPosition()));
 		Assert.Equal(4, hero.GetMoveToPathCost(AStarNavigation.AStarPath(T(2, 2), T(0, 4), bfi, hero)));
 		Assert.Null(AStarNavigation.AStarPath(T(2, 2), T(0, 0), bfi, hero));
 		Assert.Null(AStarNavigation.AStarPath(T(2, 2), T(3, 2), bfi, hero));

@@ -475,7 +475,7 @@ public class BattlefieldInstance : MonoBehaviour
 	
 	public int GetTileDistance(TPosition from, TPosition to)
 	{
-		return from.GetX()-to.GetX()+(to.GetY()-from.GetY());
+		return Mathf.Abs(from.GetX()-to.GetX())+Mathf.Abs(to.GetY()-from.GetY());
 	}
 	
 	public List<BaseTile> GetTilesInRadius(TPosition pos, int radius, bool square = false)

@@ -145,7 +145,7 @@ public class BaseTile : MonoBehaviour
 				UnitOnTile = u;
 				u.SetTile(this);
 			}
-			if(!CanUnitMoveToTile(u))
+			if(!overrideConditions && !CanUnitMoveToTile(u))
 			{
 				return false;
 			}
