@@ -453,4 +453,17 @@ public class BattleTests : TestWorld
 		Engine.Pinch(c - new Vector2(300, 0), c + new Vector2(300, 0), c - new Vector2(20, 0), c + new Vector2(20, 0));
 		Assert.Equal(1.2f, CameraController.instance.zoom, 3);
 	}
+
+	[Fact]
+	public void WarBringersFearMakesTheFoeFleeAwayFromHim()
+	{
+		Duel(UnitInfo.UnitType.WarBringer, Foe(2, 1), Foe(6, 5));
+		BaseUnit foe = U(2, 1);
+		foe.Health.SetValue(50);
+		QA.QA_ROLL_TRUE = true;
+		try { Tap(2, 1); }
+		finally { QA.QA_ROLL_TRUE = false; }
+		Settle();
+		Assert.True(foe.GetTile().GetDistance(T(1, 1)) > 3);
+	}
 }

@@ -212,7 +212,7 @@ public abstract class AIStrategy
             if (!unit.CanMoveTo(t))
                 continue;
 
-            int dist = t.GetDistance(user);
+            int dist = t.GetDistance(target);
             if (FurthestTile && dist <= FurthestTileDistance)
                 continue;
 
@@ -246,13 +246,13 @@ public abstract class AIStrategy
             if (!unit.CanMoveTo(t, true))
                 continue;
 
-            int dist = t.GetDistance(user);
+            int dist = t.GetDistance(awayFrom);
             if (FurthestTile && dist <= FurthestTileDistance)
                 continue;
 			
 			
 			if (maxDistance > 0)	{	//never go beyond a distance from my own tile
-				if (dist <= maxDistance) {
+				if (t.GetDistance(user) <= maxDistance) {
 					FurthestTile = t;
 					FurthestTileDistance = dist;
 				}
