@@ -466,4 +466,38 @@ public class BattleTests : TestWorld
 		Settle();
 		Assert.True(foe.GetTile().GetDistance(T(1, 1)) > 3);
 	}
+
+	[Fact]
+	public void AnimationEventsDamageTheirUnitFlashesRestoreAndAGoneUnitLeavesTheSpeedChange()
+	{
+		Duel(UnitInfo.UnitType.Berserker, Foe(2, 1), Foe(6, 5));
+		BaseUnit foe = U(2, 1);
+		foe.Armor.SetValue(0);
+		foe.Shield.SetValue(0);
+		Animation anim = null;
+		AnimationHandler handler = Make<AnimationHandler>("UnitAnimation", h =>
+		{
+			anim = h.gameObject.AddComponent<Animation>();
+			anim.clips = new[] { new AnimationClip { name = "Idle" }, new AnimationClip { name = "Attack" } };
+			h.animationEvents = new[] { new AnimationHandler.AnimationEvent { animation = AnimationHandler.Animations.Attack, time = 0.2f } };
+		});
+		Engine.Frame();
+		handler.SetWaitEvent(foe, AnimationHandler.Animations.Attack, 2, T(1, 1), U(1, 1).NormalAttack);
+		handler.Play(AnimationHandler.Animations.Attack);
+		Play(0.5f);
+		Assert.Equal(5 - 2, foe.Health.GetValue());
+		SkinnedMeshRenderer skin = new GameObject("Skin").AddComponent<SkinnedMeshRenderer>();
+		skin.transform.parent = foe.transform;
+		Material own = skin.material;
+		foe.OnTakeDamageEffect();
+		foe.OnTakeDamageEffect(Color.green);
+		Play(0.5f);
+		Assert.Same(own, skin.material);
+		Object.Destroy(handler.gameObject);
+		Engine.Frame();
+		float speed;
+		try { TimeWrapper.speed = 2f; speed = anim["Attack"].speed; }
+		finally { TimeWrapper.speed = 1f; }
+		Assert.Equal(1f, speed);
+	}
 }

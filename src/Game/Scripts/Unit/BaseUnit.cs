@@ -574,6 +574,7 @@ public class BaseUnit : MonoBehaviour
 
         if (damageToInflict == 0)
         {
+            OnCompleteAttack(ability);
             return 0;
         }
 
@@ -1281,6 +1282,8 @@ public class BaseUnit : MonoBehaviour
     }
     public void OnTakeDamageEffect(Color color)
     {
+        if (OriginalMaterials != null) //still showing an effect: keep its saved materials, its coroutine puts them back
+            return;
         OriginalMaterials = new List<Material>();
         Material effectMaterial = Resources.Load("TakeDamageMaterial", typeof(Material)) as Material;
         effectMaterial.color = color;

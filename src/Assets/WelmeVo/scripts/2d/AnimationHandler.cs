@@ -53,13 +53,18 @@ public class AnimationHandler : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        if ((animation = transform.GetComponentsInChildren<Animation>()[0]) == null)
+        if ((animation = transform.GetComponentInChildren<Animation>()) == null)
         {
             animation = GetComponent<Animation>();
         }
             
         Instantiate();
         TimeWrapper.SpeedChange += SpeedChange;
+    }
+
+    void OnDestroy()
+    {
+        TimeWrapper.SpeedChange -= SpeedChange;
     }
 
     private void Instantiate()
@@ -181,10 +186,12 @@ public class AnimationHandler : MonoBehaviour
             }
         }
 
+#if UNITY_EDITOR
         if (Input.GetKeyDown(KeyCode.A))
         {
             Play(Animations.Attack);
         }
+#endif
     }
 
     void SpeedChange()
@@ -227,10 +234,10 @@ public class AnimationHandler : MonoBehaviour
 
         public void Trigger()
         {
-            if (from.GetUnit() != null && to.GetUnit() != null && (from.GetUnit().MyType == UnitInfo.UnitType.Archer || from.GetUnit().MyType == UnitInfo.UnitType.WarBringer))
+            if (from != null && to != null && from.GetUnit() != null && to.GetUnit() != null && (from.GetUnit().MyType == UnitInfo.UnitType.Archer || from.GetUnit().MyType == UnitInfo.UnitType.WarBringer))
             {
             }
-            else if (from.GetUnit() != null && to.GetUnit() != null)
+            else if (from != null && to != null && from.GetUnit() != null && to.GetUnit() != null)
             {
                 to.GetUnit().OnDamageTaken(damage, to, ability, false);
 
