@@ -23,6 +23,15 @@ public class ZoomGUI : MonoBehaviour
         }
 	}
 
+    void OnDestroy()
+    {
+        CameraController cameraController = FindObjectOfType(typeof(CameraController)) as CameraController;
+        if (cameraController)
+        {
+            cameraController.ZoomEvent -= instance_ZoomEvent;
+        }
+    }
+
     public void instance_ZoomEvent(float zoom)
     {
         transform.localScale = originalScale * zoom;
