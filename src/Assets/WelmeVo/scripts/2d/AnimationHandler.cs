@@ -150,7 +150,7 @@ public class AnimationHandler : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        if (animation.GetClipCount() > 0)
+        if (animation != null && animation.GetClipCount() > 0)
         {
             if (!animation.isPlaying)
             {
