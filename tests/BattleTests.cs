@@ -414,13 +414,20 @@ public class BattleTests : TestWorld
 	}
 
 	[Fact]
-	public void AllHeroesFallenIsADefeat()
+	public void AllHeroesFallenIsADefeatAFallenFoeDoesNotLaugh()
 	{
-		Duel(UnitInfo.UnitType.Berserker, Foe(2, 1));
+		Duel(UnitInfo.UnitType.Berserker, Foe(2, 1), S(1, 2, E, UnitInfo.UnitType.WarBringer));
+		Audio laugh = new Audio(AudioName.Warbringer_Laugh) { audioClip = AudioClip.Create("laugh", 30000, 1, 1000, false) };
+		Make<AudioClips>("AudioClips", c => c.audios = new[] { laugh });
 		U(1, 1).Health.SetValue(1);
 		U(1, 1).Armor.SetValue(0);
+		U(1, 2).Health.SetValue(1);
+		U(1, 2).Shield.SetValue(0);
+		Tap(1, 2);
+		Settle();
 		Tap("EndTurnButton");
 		Play(6);
+		Assert.False(laugh.source != null && laugh.source.isPlaying);
 		Assert.False(StaticInfo.hasWon);
 		Assert.Equal(Text(RCLocalization.RCLocalizationInput.UI_EndScreenDefeat), Obj("BattleFinishedScreen").GetComponentInChildren<UILabel>().text);
 		Assert.Null(Obj("EndTurnButton").GetComponentInChildren<UILabel>());

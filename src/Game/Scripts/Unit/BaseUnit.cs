@@ -120,6 +120,11 @@ public class BaseUnit : MonoBehaviour
         BattlefieldInteractions.TeamWinEvent += OnTeamWin;
     }
 
+    private void OnDestroy()
+    {
+        BattlefieldInteractions.TeamWinEvent -= OnTeamWin;
+    }
+
     /// <summary>
     /// When the entire team wins, all the units on that team will play a victory sound
     /// </summary>
