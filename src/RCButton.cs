@@ -65,6 +65,14 @@ public class RCButton : MonoBehaviour
 		ResetMe();
 	}
 	
+	void OnDestroy()
+	{
+		if(Singleton<TouchEventHandler>.instance != null)
+		{
+			Singleton<TouchEventHandler>.instance.TouchEvent -= instance_TouchEvent;
+		}
+	}
+	
 	// Resets the animations
 	void ResetMe()
 	{

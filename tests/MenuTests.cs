@@ -404,6 +404,10 @@ public class MenuTests : TestWorld
 		Assert.Same(b.GetComponent<RCRadioButton>(), manager.currentButton);
 		Engine.Tap(a);
 		Assert.Same(a.GetComponent<RCRadioButton>(), manager.currentButton);
+		int listeners = TouchListeners();
+		Object.Destroy(button.gameObject);
+		Engine.Frame();
+		Assert.Equal(listeners - 1, TouchListeners());
 	}
 
 	[Fact]

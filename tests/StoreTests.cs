@@ -169,6 +169,10 @@ public class StoreTests : TestWorld
 		Assert.Contains("graduation game", Confirmation("premium"));
 		Assert.Equal(10, Progress.Premium);
 		Assert.Equal(200, Progress.Gold);
+		int listeners = TouchListeners();
+		UnityEngine.Object.Destroy(popup);
+		Engine.Frame();
+		Assert.Equal(listeners - 1, TouchListeners());
 	}
 
 	[Fact]

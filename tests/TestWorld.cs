@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -24,6 +25,12 @@ public abstract class TestWorld : IDisposable
 		T c = null;
 		Engine.Build(name, g => { c = g.AddComponent<T>(); if (wire != null) wire(c); });
 		return c;
+	}
+
+	/// <summary>How many handlers listen to the scene's TouchEventHandler.</summary>
+	protected static int TouchListeners()
+	{
+		return ((Delegate)typeof(TouchEventHandler).GetField("TouchEvent", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(TouchEventHandler.instance)).GetInvocationList().Length;
 	}
 
 	public virtual void Dispose()

@@ -48,4 +48,12 @@ public class BuyBoostAll : MonoBehaviour
 	{
 		boost.End();
 	}
+
+	void OnDestroy()
+	{
+		if(Singleton<TouchEventHandler>.instance != null)
+		{
+			Singleton<TouchEventHandler>.instance.TouchEvent -= TouchHandler;
+		}
+	}
 }

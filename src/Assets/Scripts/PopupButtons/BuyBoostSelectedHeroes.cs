@@ -54,4 +54,12 @@ public class BuyBoostSelectedHeroes : MonoBehaviour
 		SelectedHeroesDisplay.staticRef.DisplayUnits(UnitManager.GetAllUnitsChosenForBattle());
 		boost.End();
 	}
+
+	void OnDestroy()
+	{
+		if(Singleton<TouchEventHandler>.instance != null)
+		{
+			Singleton<TouchEventHandler>.instance.TouchEvent -= TouchHandler;
+		}
+	}
 }

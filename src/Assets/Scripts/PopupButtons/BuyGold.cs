@@ -42,4 +42,12 @@ public class BuyGold : MonoBehaviour
 	{
 		resource.End();
 	}
+
+	void OnDestroy()
+	{
+		if(Singleton<TouchEventHandler>.instance != null)
+		{
+			Singleton<TouchEventHandler>.instance.TouchEvent -= TouchHandler;
+		}
+	}
 }

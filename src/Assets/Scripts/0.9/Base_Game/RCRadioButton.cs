@@ -21,6 +21,10 @@ public class RCRadioButton : MonoBehaviour
 	
     private void OnDestroy()
     {
+        if (Singleton<TouchEventHandler>.instance != null)
+        {
+            Singleton<TouchEventHandler>.instance.TouchEvent -= instance_TouchEvent;
+        }
     }
 
     private void instance_TouchEvent(TouchGesture touchGesture)

@@ -34,4 +34,12 @@ public class BuyPremium : MonoBehaviour
         resource.End();
     }
 
+    void OnDestroy()
+    {
+        if (Singleton<TouchEventHandler>.instance != null)
+        {
+            Singleton<TouchEventHandler>.instance.TouchEvent -= TouchHandler;
+        }
+    }
+
 }
