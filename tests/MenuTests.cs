@@ -277,6 +277,11 @@ public class MenuTests : TestWorld
 		Engine.RunSeconds(6.1f);
 		Assert.False(audios[0].gameObject.activeSelf);
 		Assert.True(audios[1].source.isPlaying);
+		audios[1].FadeOut();
+		Engine.RunSeconds(1f);
+		Assert.False(audios[1].source.isPlaying);
+		AudioManager.Play(AudioName.Music_Map);
+		Assert.Equal(1f, audios[1].source.volume);
 
 		Singleton<SceneManager>.instance.ChangeScene("WorldMap");
 		Assert.False(audios[1].source.isPlaying);

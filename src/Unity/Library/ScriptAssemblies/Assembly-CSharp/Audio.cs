@@ -122,6 +122,7 @@ public class Audio
 		}
 		audio.source.volume = 0;
 		audio.Stop ();
+		audio.fadeOut = false;
 		audio.breakFade = false;
 	}
 

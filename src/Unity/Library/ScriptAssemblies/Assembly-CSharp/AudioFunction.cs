@@ -166,7 +166,7 @@ public class AudioFunction
 	IEnumerator StartQueue (Audio audio, Audio previous, float delay = 0f)
 	{
 		yield return new WaitForSeconds (delay);
-		if (!audio.stop) {
+		if (!previous.stop) {
 			AudioManager.Play (audio);
 		}
 	}
