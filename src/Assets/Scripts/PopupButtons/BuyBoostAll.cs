@@ -35,7 +35,7 @@ public class BuyBoostAll : MonoBehaviour
 					unit.SaveData();
 				}
 				
-				boost.BuyItem("BuyBoostAll" + battles, cost, "Premium");
+				boost.BuyItem("BuyBoostAll" + battles, cost * UnitManager.GetAllFriendlyUnits().Count, "Premium");
 			}
 			else
 			{

@@ -39,7 +39,7 @@ public class BuyBoostSelectedHeroes : MonoBehaviour
 					SelectedHeroesDisplay.staticRef.DisplayUnits(units);
 				}
 				
-				boost.BuyItem("BuyBoostAll" + battles, cost, "Premium");
+				boost.BuyItem("BoostSelectedHeroes" + battles, cost * units.Count, "Premium");
 			}
 			else
 			{

@@ -46,6 +46,8 @@ public class Metric
     {
         if (MetricsController.instance != null && Database.tryConnection) {
             MetricsController.instance.RemoteStartCoroutine(UploadCoroutine(data, action, destroy));
+        } else if (destroy) {
+            Destroy();
         }
     }
 
@@ -174,9 +176,7 @@ public class Metric
                 if (lostConnectionCounter >= 25) {
                     Database.tryConnection = false;
                     Debug.LogError("No connection");
-                    if (PlayerPrefs.HasKey("LostConnection")) {
-                        PlayerPrefs.SetInt("LostConnection", (PlayerPrefs.HasKey("LostConnection") ? PlayerPrefs.GetInt("LostConnection") : 0) + 1);
-                    }
+                    PlayerPrefs.SetInt("LostConnection", (PlayerPrefs.HasKey("LostConnection") ? PlayerPrefs.GetInt("LostConnection") : 0) + 1);
                 }
 
                 yield return new WaitForSeconds(1);
@@ -301,7 +301,7 @@ public class Metric
                 { "Scene", Application.loadedLevelName },
                 { "Category", category }
             };
-            UploadData(Database.ConvertData(data), "Shop", false);
+            UploadData(Database.ConvertData(data), "Shop", true);
         }
 
         void UploadItem(string typePayment, int price, string item)
