@@ -25,6 +25,8 @@ public class DisplayGold : MonoBehaviour {
 	
 	public void startHighlight(){
 		AudioManager.Play(AudioName.Effects_Impossible);
+		StopAllCoroutines();
+		original = true;
 		StartCoroutine(HighlightGold());
 	}
 	

@@ -21,6 +21,8 @@ public class DisplayPremium : MonoBehaviour {
 	
 	public void startHighlight(){
 		AudioManager.Play(AudioName.Effects_Impossible);
+		StopAllCoroutines();
+		original = true;
 		StartCoroutine(HighlightPremium());
 	}
 	
