@@ -32,4 +32,10 @@ public class BuyBoostSelectedHeroesDescribtion : MonoBehaviour {
 			HeroXPBoostsManager.instance.cost = cost;
 		}
 	}
+
+	private void OnDestroy(){
+		if(TouchEventHandler.instance != null){
+			TouchEventHandler.instance.TouchEvent -= TouchHandler;
+		}
+	}
 }

@@ -34,4 +34,10 @@ public class BuyGoldDescribtion : MonoBehaviour {
 		}
 	}
 
+	private void OnDestroy(){
+		if(TouchEventHandler.instance != null){
+			TouchEventHandler.instance.TouchEvent -= TouchHandler;
+		}
+	}
+
 }

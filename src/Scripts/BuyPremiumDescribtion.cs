@@ -39,4 +39,10 @@ public class BuyPremiumDescribtion : MonoBehaviour {
 
 		}
 	}
+
+	private void OnDestroy(){
+		if(TouchEventHandler.instance != null){
+			TouchEventHandler.instance.TouchEvent -= TouchHandler;
+		}
+	}
 }

@@ -13,4 +13,10 @@ public class DisableOnClick : MonoBehaviour {
 			this.gameObject.SetActive(false);
 		}
 	}
+
+	private void OnDestroy(){
+		if(TouchEventHandler.instance != null){
+			TouchEventHandler.instance.TouchEvent -= TouchHandler;
+		}
+	}
 }

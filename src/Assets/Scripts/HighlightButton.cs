@@ -69,4 +69,12 @@ public class HighlightButton : MonoBehaviour
 		trans.localPosition = originalPos;
 		secondsDelayed = 0;
 	}
+
+	void OnDestroy()
+	{
+		if (Singleton<TouchEventHandler>.instance != null)
+		{
+			Singleton<TouchEventHandler>.instance.TouchEvent -= TouchHandler;
+		}
+	}
 }

@@ -43,4 +43,12 @@ public class BuyBoostAllDescribtion : MonoBehaviour
 			ConfirmationsManager.instance.ChangeDescribtion(english ? "Boost ALL Heroes\nThe next " + battles + " battles\n\nFor: " + cost * units : "Boost ALLE Helte\nDe Næste " + battles + " Kampe\n\nFor: " + cost * units, ConfirmationsManager.ConfirmationTypes.all);
 		}
 	}
+
+	void OnDestroy()
+	{
+		if (Singleton<TouchEventHandler>.instance != null)
+		{
+			Singleton<TouchEventHandler>.instance.TouchEvent -= TouchHandler;
+		}
+	}
 }

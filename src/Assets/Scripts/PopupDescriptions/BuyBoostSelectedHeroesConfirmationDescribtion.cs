@@ -28,4 +28,12 @@ public class BuyBoostSelectedHeroesConfirmationDescribtion : MonoBehaviour
 			ConfirmationsManager.instance.ChangeDescribtion(english ? "Boost " + unitCount + " heroes\nthe next " + battles + " battles\n\nFor: " + cost * unitCount : "Boost " + unitCount + " helte\nde næste " + battles + " kampe\n\nFor: " + cost * unitCount, ConfirmationsManager.ConfirmationTypes.selectedHeroes);
 		}
 	}
+
+	void OnDestroy()
+	{
+		if (Singleton<TouchEventHandler>.instance != null)
+		{
+			Singleton<TouchEventHandler>.instance.TouchEvent -= TouchHandler;
+		}
+	}
 }

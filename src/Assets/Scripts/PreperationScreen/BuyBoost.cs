@@ -38,4 +38,10 @@ public class BuyBoost : MonoBehaviour {
 
 		}
 	}
+
+	private void OnDestroy () {
+		if (Singleton<TouchEventHandler>.instance != null) {
+			Singleton<TouchEventHandler>.instance.TouchEvent -= ConfirmPress;
+		}
+	}
 }

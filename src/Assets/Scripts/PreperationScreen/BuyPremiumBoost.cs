@@ -22,4 +22,10 @@ public class BuyBuffButton : MonoBehaviour {
 		
 		}
 	}
+
+	private void OnDestroy () {
+		if (Singleton<TouchEventHandler>.instance != null) {
+			Singleton<TouchEventHandler>.instance.TouchEvent -= BuyBoostPress;
+		}
+	}
 }

@@ -28,4 +28,10 @@ public class GameObjectHandler : MonoBehaviour {
 			}
 		}
 	}
+
+	private void OnDestroy () {
+		if (Singleton<TouchEventHandler>.instance != null) {
+			Singleton<TouchEventHandler>.instance.TouchEvent -= OnTouch;
+		}
+	}
 }

@@ -27,4 +27,12 @@ public class ActivateAndDisable : MonoBehaviour {
 			}
 		}
 	}
+
+	void OnDestroy()
+	{
+		if (Singleton<TouchEventHandler>.instance != null)
+		{
+			Singleton<TouchEventHandler>.instance.TouchEvent -= TouchHandler;
+		}
+	}
 }

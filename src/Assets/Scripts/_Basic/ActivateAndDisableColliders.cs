@@ -27,4 +27,12 @@ public class ActivateAndDisableColliders: MonoBehaviour {
 			}
 		}
 	}
+
+	void OnDestroy()
+	{
+		if (Singleton<TouchEventHandler>.instance != null)
+		{
+			Singleton<TouchEventHandler>.instance.TouchEvent -= TouchHandler;
+		}
+	}
 }
