@@ -108,8 +108,8 @@ public class Audio
 
 	public void FadeOut ()
 	{
-		fadeOut = true;
 		if (gameObject.activeSelf) {
+			fadeOut = true;
 			Singleton<AudioClips>.instance.RemoteStartCoroutine (FadeOutCoroutine (this));
 		}
 	}
