@@ -35,7 +35,7 @@ public class BuyBoostAll : MonoBehaviour
 					unit.SaveData();
 				}
 				
-				boost.BuyItem("BuyBoostAll" + battles, cost, "Premium");
+				boost.BuyItem("BuyBoostAll" + battles, cost * UnitManager.GetAllFriendlyUnits().Count, "Premium");
 			}
 			else
 			{
@@ -47,5 +47,13 @@ public class BuyBoostAll : MonoBehaviour
 	void OnDisable()
 	{
 		boost.End();
+	}
+
+	void OnDestroy()
+	{
+		if(Singleton<TouchEventHandler>.instance != null)
+		{
+			Singleton<TouchEventHandler>.instance.TouchEvent -= TouchHandler;
+		}
 	}
 }

@@ -39,7 +39,7 @@ public class BuyBoostSelectedHeroes : MonoBehaviour
 					SelectedHeroesDisplay.staticRef.DisplayUnits(units);
 				}
 				
-				boost.BuyItem("BuyBoostAll" + battles, cost, "Premium");
+				boost.BuyItem("BoostSelectedHeroes" + battles, cost * units.Count, "Premium");
 			}
 			else
 			{
@@ -53,5 +53,13 @@ public class BuyBoostSelectedHeroes : MonoBehaviour
 	{
 		SelectedHeroesDisplay.staticRef.DisplayUnits(UnitManager.GetAllUnitsChosenForBattle());
 		boost.End();
+	}
+
+	void OnDestroy()
+	{
+		if(Singleton<TouchEventHandler>.instance != null)
+		{
+			Singleton<TouchEventHandler>.instance.TouchEvent -= TouchHandler;
+		}
 	}
 }

@@ -108,8 +108,8 @@ public class Audio
 
 	public void FadeOut ()
 	{
-		fadeOut = true;
 		if (gameObject.activeSelf) {
+			fadeOut = true;
 			Singleton<AudioClips>.instance.RemoteStartCoroutine (FadeOutCoroutine (this));
 		}
 	}
@@ -122,6 +122,7 @@ public class Audio
 		}
 		audio.source.volume = 0;
 		audio.Stop ();
+		audio.fadeOut = false;
 		audio.breakFade = false;
 	}
 
