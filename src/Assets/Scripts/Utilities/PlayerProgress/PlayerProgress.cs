@@ -349,7 +349,7 @@ public class PlayerProgress : Singleton<PlayerProgress>
 	/// <param name="exp"></param>
 	public static void AddExp(int exp)
 	{
-		PlayerProgress.instance.ExpCurrent = exp;
+		PlayerProgress.instance.ExpCurrent += exp;
 	}
 
 	/// <summary>
