@@ -21,6 +21,11 @@ public class UILocalizeString : MonoBehaviour
         RCLocalization.OnChangedLanguage += RCLocalization_OnChangedLanguage;
     }
 
+    void OnDestroy()
+    {
+        RCLocalization.OnChangedLanguage -= RCLocalization_OnChangedLanguage;
+    }
+
     void RCLocalization_OnChangedLanguage ()
     {
         label.text = RCLocalization.GetString(realText);

@@ -24,6 +24,8 @@ public class SaveTests : TestWorld
 		Assert.Equal(345, loaded.Gold);
 		Assert.Equal(2, loaded.Level);
 		Assert.Equal(10, loaded.ExpCurrent);
+		PlayerProgress.AddExp(20);
+		Assert.Equal(30, loaded.ExpCurrent);
 	}
 
 	[Fact]
@@ -181,7 +183,16 @@ public class SaveTests : TestWorld
 		Assert.Equal(RCLocalization.GetString(RCLocalization.RCLocalizationInput.UI_EndTurn), label.text);
 		Assert.NotEqual(englishMenu, world.text);
 		Assert.Equal((int)RCLocalization.LocalizationLanguage.Danish, PlayerPrefs.GetInt("Language"));
+
+		// a restart reads the saved language before any label asks for it; an unloaded label no longer follows
+		string danish = label.text;
+		Application.LoadLevel("WorldMap");
+		Engine.Frame();
+		Engine.Reset(dataPath);
+		typeof(RCLocalization).GetField("instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+		Assert.Equal(danish, RCLocalization.GetString(RCLocalization.RCLocalizationInput.UI_EndTurn));
 		RCLocalization.SetCurrentLanguage(RCLocalization.LocalizationLanguage.English);
+		Assert.Equal(danish, label.text);
 	}
 
 	[Fact]

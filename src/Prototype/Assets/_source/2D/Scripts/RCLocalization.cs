@@ -554,7 +554,7 @@ public class RCLocalization {
 			instance = new RCLocalization ();
 
 			instance.SetUpDictionary ();
-			instance.currentLanguage = LocalizationLanguage.English;
+			instance.GetLanguage ();
 		}
 		return instance;
 	}
