@@ -471,7 +471,7 @@ public class WorldMapTests : TestWorld
 	}
 
 	// the battle won mission 1 with two heroes against one enemy and hands the rewards over (BattlefieldInteractions)
-	UnitInfo[] WonBattle(int xp, int gold)
+	UnitInfo[] WonBattle(int xp, int gold, int mission = 1)
 	{
 		Progress(1, scene: "Mission1");
 		Hero(UnitInfo.UnitType.Berserker, inBattle: true);
@@ -480,7 +480,7 @@ public class WorldMapTests : TestWorld
 		Basics();
 		Engine.Frame();
 		StaticInfo.SetUnitsInBattle();
-		StaticInfo.mission = 1;
+		StaticInfo.mission = mission;
 		StaticInfo.xpToGive = xp;
 		StaticInfo.goldToGive = gold;
 		Engine.RegisterScene("VictoryScreen", VictoryScene);
@@ -506,6 +506,24 @@ public class WorldMapTests : TestWorld
 		Assert.Equal(350, PlayerProgress.instance.Gold);
 		Tap(OkButton);
 		Assert.Equal("WorldMap", Application.loadedLevelName);
+	}
+
+	[Fact]
+	public void TutorialRewardTappedAfterThePlayersCountStillGivesTheHeroesNoXp()
+	{
+		UnitInfo[] heroes = WonBattle(130, 40, 0);
+		UILabel expLeft = victory.transform.GetChild(2).GetChild(2).GetComponent<UILabel>();
+		for (int i = 0; i < 500 && (expLeft.text != string.Empty || PlayerProgress.instance.Level < 2); i++)
+		{
+			Engine.Frame();
+			Thread.Sleep(10);
+		}
+		Tap(victory.transform.GetChild(0).gameObject);
+		for (int i = 0; i < 100 && !OkButton.activeSelf; i++) Engine.Frame();
+		Assert.True(OkButton.activeSelf);
+		Assert.Equal(2, PlayerProgress.instance.Level);
+		Assert.Equal(new[] { 1, 1 }, heroes.Select(h => h.Level));
+		Assert.Equal(new[] { 0, 0 }, heroes.Select(h => h.ExperiencePoints));
 	}
 
 	[Fact]

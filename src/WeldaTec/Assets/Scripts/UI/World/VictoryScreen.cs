@@ -551,18 +551,20 @@ public class VictoryScreen : Singleton<VictoryScreen>
         }
         else if (stage > 1 && stage < 4)
         {
-            foreach (UnitInfo unit in StaticInfo.GetUnitsInBattle())
-            {
-                unit.ExperiencePoints += StaticInfo.xpToGive;
-            }
+            if (StaticInfo.mission != 0)
+                foreach (UnitInfo unit in StaticInfo.GetUnitsInBattle())
+                {
+                    unit.ExperiencePoints += StaticInfo.xpToGive;
+                }
             stage = 5;
         }
         else if (stage == 4)
         {
-            foreach (UnitInfo unit in StaticInfo.GetUnitsInBattle())
-            {
-                unit.ExperiencePoints += expLeft;
-            }
+            if (StaticInfo.mission != 0)
+                foreach (UnitInfo unit in StaticInfo.GetUnitsInBattle())
+                {
+                    unit.ExperiencePoints += expLeft;
+                }
             stage = 5;
         }
     }
