@@ -10,6 +10,12 @@ public class ShowCharcterInfoScreen : MonoBehaviour
 		Singleton<TouchEventHandler>.instance.TouchEvent += TouchHandler;
 	}
 
+	void OnDestroy()
+	{
+		if (Singleton<TouchEventHandler>.instance != null)
+			Singleton<TouchEventHandler>.instance.TouchEvent -= TouchHandler;
+	}
+
 	private void TouchHandler(TouchGesture touchGesture)
 	{
 		if((gameObject == touchGesture.gameObject) && 

@@ -43,5 +43,6 @@ public class InteractionTestScript : MonoBehaviour
 	
 	private void DragRelease(TouchGesture touchGesture){
 		renderer.material.color = Color.yellow;
+		startPositionDifference = Vector3.zero;
 	}
 }

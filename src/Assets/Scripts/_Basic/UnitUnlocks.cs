@@ -96,9 +96,9 @@ public class UnitUnlocks : Singleton<UnitUnlocks>
 					unlockDescriptions[i].text = RCLocalization.GetString(RCLocalization.RCLocalizationInput.Unlocks_Whirlwind);
 				else
 					if(i == 3)
-						unlockDescriptions[i].text = RCLocalization.GetString(RCLocalization.RCLocalizationInput.Unlocks_Whirlwind);
+						unlockDescriptions[i].text = RCLocalization.GetString(RCLocalization.RCLocalizationInput.Unlocks_WhirlwindUpgrade1);
 					else 
-						unlockDescriptions[i].text = RCLocalization.GetString(RCLocalization.RCLocalizationInput.Unlocks_Whirlwind);
+						unlockDescriptions[i].text = RCLocalization.GetString(RCLocalization.RCLocalizationInput.Unlocks_WhirlwindUpgrade2);
 			break;
 			case UnitInfo.UnitType.Juggernaut:
 				unlockIcons[i].spriteName = "UiAbilityIconJuggernautCharge";

@@ -33,6 +33,7 @@ public class RewardScreen : Singleton<RewardScreen>
 
     public void Display(int xp = 0, int gold = 0, bool win = true)
     {
+        Singleton<TouchEventHandler>.instance.TouchEvent -= new TouchEventHandler.OnTouchEvent(ClickOnButton);
         Singleton<TouchEventHandler>.instance.TouchEvent += new TouchEventHandler.OnTouchEvent(ClickOnButton);
 
         rewardScreen = new GameObject("Reward Screen");
