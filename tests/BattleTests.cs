@@ -78,15 +78,21 @@ public class BattleTests : TestWorld
 	public void B2_ResumePutsHeroesBackOnTheirSavedTilesAndTheSavedTurnOwnerContinues()
 	{
 		Battle();
+		int guard = U(1, 5).ID;
+		U(1, 3).AddPassiveAbility(new InterceptedAbility(U(1, 5)));
 		Tap(2, 0);
 		Play(2);
 		Tap("EndTurnButton");
 		Engine.Reset(dataPath);
 		bfi = BattleScene.Build();
+		Assert.Contains("Ability_Passive_Intercepted;1;-1;" + guard, File.ReadAllText(Path.Combine(dataPath, "raidcraftunits.rcu")));
 		Engine.Frames(2);
 		Assert.Equal(UnitInfo.UnitType.Berserker, U(2, 0).MyType);
 		Assert.Equal(UnitInfo.UnitType.Archer, U(1, 3).MyType);
 		Assert.Equal(E, bfi.GetCurrentTeam());
+		Attribute held = Attribute.Deserialize(new Attribute(RCLocalization.RCLocalizationInput.Attribute_ActionPoints, 4, 1, 1, Attribute.ResetCondition.Turn).Serialize(";"), ";");
+		held.OnMyPlayerTurn();
+		Assert.Equal(1, held.GetValue());
 	}
 
 	[Fact]

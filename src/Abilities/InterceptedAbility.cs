@@ -61,7 +61,7 @@ public class InterceptedAbility : PassiveAbility {
 
     public override string Serialize(string separator)
     {
-        return base.Serialize(separator) + separator + ShieldMaiden.ID;
+        return base.Serialize(separator) + separator + (ReferenceEquals(ShieldMaiden, null) ? SM_ID : ShieldMaiden.ID);
     }
 
     public void Load(int turnsToLast, int battlesToLast, int sm)

@@ -15,12 +15,12 @@ public class Attribute
     {
         attName = theName;
         baseValue = baseVal;
-        this.resetTurnDelay = resetTurnDelay;
         condition = resetcond;
         this.lowerBoundValue = lowerBoundValue;
         Reset();
 
         this.currentValue = currentValue;
+        this.resetTurnDelay = resetTurnDelay;
     }
 
     public void Reset()
