@@ -401,6 +401,26 @@ public class BattleTests : TestWorld
 	}
 
 	[Fact]
+	public void WarSongBuffsAreTakenBackAtTheBattlesEnd()
+	{
+		foreach (System.Func<UnitInfo, PassiveAbility> buff in new System.Func<UnitInfo, PassiveAbility>[] { u => new PrepBuff1Ability(u),
+			u => new PrepBuff2Ability(u), u => new PrepBuff3Ability(u), u => new PrepBuff4Ability(u), u => new PrepBuff5Ability(u) })
+		{
+			UnitInfo hurt = new UnitInfo(IDManager.GetUnitID(), Std), whole = new UnitInfo(IDManager.GetUnitID(), Std);
+			int max = hurt.normalAttack.GetMaxDamage(), hp = whole.Health.GetValue();
+			hurt.passiveAbilities.Add(buff(hurt));
+			whole.passiveAbilities.Add(buff(whole));
+			hurt.Health.SetValue(1);
+			hurt.passiveAbilities[0].OnBattleEnd(hurt);
+			whole.passiveAbilities[0].OnBattleEnd(whole);
+			Assert.Equal(max, hurt.normalAttack.GetMaxDamage());
+			Assert.Equal(max, whole.normalAttack.GetMaxDamage());
+			Assert.Equal(hp, whole.Health.GetValue());
+			Assert.Empty(hurt.passiveAbilities);
+		}
+	}
+
+	[Fact]
 	public void TheTurnEndsByItselfWhenNoHeroHasMovesLeft()
 	{
 		Duel(UnitInfo.UnitType.Berserker, Foe(3, 1), Foe(6, 5));

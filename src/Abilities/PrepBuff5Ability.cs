@@ -37,11 +37,12 @@ public class PrepBuff5Ability : PassiveAbility {
 
     public override void OnBuffRemoved(UnitInfo unit)
     {
-        if (unit.Health.GetValue() > unit.Health.GetBaseValue())
+        // above base: GetBaseValue gives the current value then
+        if (unit.Health.ValueIsModified() && unit.Health.GetValue() == unit.Health.GetBaseValue())
         {
             unit.Health.Reset();
-            unit.normalAttack.UpdateDamageManually(unit.normalAttack.GetMinDamage() - DmgBonusMin, unit.normalAttack.GetMaxDamage() - DmgBonusMax);
         }
+        unit.normalAttack.UpdateDamageManually(unit.normalAttack.GetMinDamage() - DmgBonusMin, unit.normalAttack.GetMaxDamage() - DmgBonusMax);
     }
 
     public static PrepBuff5Ability empty()
