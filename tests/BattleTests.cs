@@ -368,6 +368,7 @@ public class BattleTests : TestWorld
 		Assert.Equal(2, foe.OnDamageTaken(4, T(1, 1), attack));
 		Assert.Equal(4, foe.OnDamageTaken(4, T(1, 1), attack, true));
 		Assert.Equal(6, attack.GetDamage(T(1, 1), T(2, 1), true));
+		Assert.Equal(6, hero.ActiveAbilities[0].GetDamage(T(1, 1), T(2, 1), true));
 		Assert.InRange(attack.GetDamage(T(1, 1), T(2, 1)), 3, 4);
 		foe.Armor.SetValue(0);
 		foe.Shield.SetValue(1);

@@ -116,9 +116,9 @@ public class Whirlwind : ActiveAbility {
         int level = from.GetUnit().GetLevel();
         if (to == targetTile && level >= DoubleDamageOnTargetLevel && level < DoubleDamageLevel)
         {
-            return base.GetDamage(from, to) * 2;
+            return base.GetDamage(from, to, critical_hit) * 2;
         }
-        return base.GetDamage(from, to);
+        return base.GetDamage(from, to, critical_hit);
     }
 
 	public override float GetAIAttractiveness(BaseTile t, ref BaseTile target) 
