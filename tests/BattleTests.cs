@@ -402,6 +402,28 @@ public class BattleTests : TestWorld
 	}
 
 	[Fact]
+	public void KnockbackPushesTheTargetAwayAndFromLevel7HurtsIt()
+	{
+		Duel(UnitInfo.UnitType.ShieldMaiden, Foe(1, 2), Foe(2, 1), Foe(1, 0), Foe(6, 5));
+		BaseUnit maiden = U(1, 1), up = U(1, 2), right = U(2, 1), edge = U(1, 0);
+		BaseTile from = T(1, 1), to = T(1, 2);
+		new Knockback(from, maiden).UseAbility(ref from, ref to);
+		Assert.Same(up, U(1, 3));
+		Assert.Equal(0, new Knockback(maiden.unitInfo).GetMaxDamage());
+		while (maiden.unitInfo.Level < 7) maiden.unitInfo.Level++;
+		int hp = maiden.Health.GetValue();
+		right.Health.SetValue(50);
+		to = T(2, 1);
+		new Knockback(from, maiden).UseAbility(ref from, ref to);
+		Assert.Same(right, U(3, 1));
+		Assert.Equal(hp, maiden.Health.GetValue());
+		Assert.True(right.Health.GetValue() < 50);
+		to = T(1, 0);
+		new Knockback(from, maiden).UseAbility(ref from, ref to);
+		Assert.Same(edge, U(1, 0));
+	}
+
+	[Fact]
 	public void WarSongBuffsAreTakenBackAtTheBattlesEnd()
 	{
 		foreach (System.Func<UnitInfo, PassiveAbility> buff in new System.Func<UnitInfo, PassiveAbility>[] { u => new PrepBuff1Ability(u),

@@ -26,7 +26,7 @@ public class Knockback : ActiveAbility
 		abilityName = RCLocalization.RCLocalizationInput.Ability_Knockback;
 		levelRequirement = 5;
 
-		if (u != false && u.GetLevel () < KnockbackDealsDamageLevel) {
+		if ((u != false && u.GetLevel () < KnockbackDealsDamageLevel) || (ui != null && ui.Level < KnockbackDealsDamageLevel)) {
 			ScaleDamage (0f);
 		}
 
@@ -57,22 +57,22 @@ public class Knockback : ActiveAbility
 
 		if (from.GetPosition ().GetX () == target.GetPosition ().GetX ()) {
 			if (from.GetPosition ().GetY () < target.GetPosition ().GetY ()) {
-				bi.GetTile (new TPosition(target.GetPosition ().GetX () + 1, target.GetPosition ().GetY ()   )).MoveUnitToTile (attackedUnit);
+				bi.GetTile (new TPosition(target.GetPosition ().GetX (), target.GetPosition ().GetY () + 1  ))?.MoveUnitToTile (attackedUnit);
 			} else {
-				bi.GetTile (new TPosition(target.GetPosition ().GetX () - 1, target.GetPosition ().GetY ()   )).MoveUnitToTile (attackedUnit);
+				bi.GetTile (new TPosition(target.GetPosition ().GetX (), target.GetPosition ().GetY () - 1  ))?.MoveUnitToTile (attackedUnit);
 			}
 		} else if (from.GetPosition ().GetY () == target.GetPosition ().GetY ()) {
 			if (from.GetPosition ().GetX () < target.GetPosition ().GetX ()) {
-				bi.GetTile (new TPosition(target.GetPosition ().GetX (), target.GetPosition ().GetY () + 1  )).MoveUnitToTile (attackedUnit);
+				bi.GetTile (new TPosition(target.GetPosition ().GetX () + 1, target.GetPosition ().GetY ()   ))?.MoveUnitToTile (attackedUnit);
 			} else {
-				bi.GetTile (new TPosition(target.GetPosition ().GetX (), target.GetPosition ().GetY() - 1  )).MoveUnitToTile (attackedUnit);
+				bi.GetTile (new TPosition(target.GetPosition ().GetX () - 1, target.GetPosition ().GetY()   ))?.MoveUnitToTile (attackedUnit);
 			}
 		}
 
 		attackedUnit.AddPassiveAbility (new StunnedAbility ());
 
 		if (from.GetUnit ().GetLevel () >= KnockbackDealsDamageLevel) {
-			attackedUnit.DoInflictDamage (from, this);
+			from.GetUnit ().DoInflictDamage (attackedUnit.GetTile (), this);
 		}
 
 		base.UseAbility (ref from, ref target);
