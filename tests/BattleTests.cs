@@ -312,11 +312,18 @@ public class BattleTests : TestWorld
 		Assert.Same(maiden, U(1, 3));
 		Assert.Equal(T(1, 3).transform.position, maiden.transform.position);
 		Assert.Contains(foe2.PassiveAbilities, p => p is DisorientatedAbility);
+		Assert.InRange(foe2.Health.GetValue(), 19, 20);
 		maiden.Health.SetValue(3);
 		Assert.Same(T(1, 5), bfi.GetSelectedTile());
 		Tap("AbilityButton1");
 		Tap(1, 3);
 		Assert.InRange(maiden.Health.GetValue(), 5, 6);
+		BaseUnit leader = U(1, 5);
+		while (leader.unitInfo.Level < 9) leader.unitInfo.Level++;
+		maiden.Health.SetValue(1);
+		BaseTile from = T(1, 5), to = T(1, 3);
+		new Encourage(from, leader).UseAbility(ref from, ref to);
+		Assert.InRange(maiden.Health.GetValue(), 6, 8);
 	}
 
 	[Fact]
@@ -399,6 +406,13 @@ public class BattleTests : TestWorld
 			Assert.Contains(foe2.PassiveAbilities, p => p is ArmorPiercedAbility);
 		}
 		finally { QA.QA_ROLL_TRUE = false; }
+		UnitInfo archer = U(1, 3).unitInfo, jug = U(1, 1).unitInfo;
+		while (archer.Level < 5) archer.Level++;
+		while (jug.Level < 5) jug.Level++;
+		Assert.Equal(3 * archer.normalAttack.GetMaxDamage(), new ArmorPiercingArrow(archer).GetMaxDamage());
+		Assert.Equal(2 * archer.normalAttack.GetMaxDamage(), new BurningArrow(T(1, 3), U(1, 3)).GetMaxDamage());
+		Assert.Equal(2 * jug.normalAttack.GetMaxDamage(), new DecimateArmor(jug).GetMaxDamage());
+		Assert.Equal(2 * jug.normalAttack.GetMaxDamage(), new Charge(T(1, 1), U(1, 1)).GetMaxDamage());
 	}
 
 	[Fact]

@@ -20,7 +20,7 @@ public class ArmorPiercingArrow : ActiveAbility {
         levelRequirement = 2;
 		abilityName = RCLocalization.RCLocalizationInput.Ability_AmorPiercingArrow;
 
-		if( u && u.GetLevel () >= ExtraDamageLevel )
+		if( (u && u.GetLevel () >= ExtraDamageLevel) || (ui != null && ui.Level >= ExtraDamageLevel) )
 			ScaleDamage(3.0f);
 		else
 			ScaleDamage(2.0f);

@@ -31,6 +31,8 @@ public class BurningArrow : ActiveAbility {
 		abilityTarget = AbilityTarget.EnemyUnit;
 
         //Double the damage if we are Lv 5+
+        if (ui == null && u)
+            ui = u.unitInfo;
         if(ui != null && ui.Level >= 5)
         {
             Debug.Log(maxDamage);

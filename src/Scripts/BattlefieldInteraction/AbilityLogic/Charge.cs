@@ -30,6 +30,8 @@ public class Charge : ActiveAbility
 		minRange = 1;
 		maxRange = 3;
 
+		if (ui == null && u)
+			ui = u.unitInfo;
 		if (ui != null && ui.Level >= doubleDamageLevel) {
 			ScaleDamage (2f);
 			if (ui.Level >= extraRangeLevel)

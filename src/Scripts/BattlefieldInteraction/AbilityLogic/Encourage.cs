@@ -41,6 +41,8 @@ public class Encourage : ActiveAbility
 		maxRange = 4;
 
 		//Higher level leaders heal more!
+		if (ui == null && u)
+			ui = u.unitInfo;
 		if (ui != null) {
 			if (ui.Level >= extraHealLevel1) {
 				HealAmountMin = 3;
