@@ -324,6 +324,9 @@ public class BattleTests : TestWorld
 		BaseTile from = T(1, 5), to = T(1, 3);
 		new Encourage(from, leader).UseAbility(ref from, ref to);
 		Assert.InRange(maiden.Health.GetValue(), 6, 8);
+		maiden.Health.SetValue(8);
+		new Encourage(from, leader).UseAbility(ref from, ref to);
+		Assert.Equal(9, maiden.Health.GetValue());
 	}
 
 	[Fact]

@@ -87,9 +87,10 @@ public class Encourage : ActiveAbility
 
 		int healing = UnityEngine.Random.Range (HealAmountMin, HealAmountMax+1);
 		int prev_hp = target.GetUnit ().Health.GetValue ();
+		int max_hp = target.GetUnit ().Health.GetBaseValue ();	//read before healing: an overhealed value would count as the base
 
 		target.GetUnit ().Health.Add (healing);
-		target.GetUnit ().Health.SetValue (Mathf.Min (target.GetUnit ().Health.GetValue (), target.GetUnit ().Health.GetBaseValue ()));
+		target.GetUnit ().Health.SetValue (Mathf.Min (target.GetUnit ().Health.GetValue (), max_hp));
 		int realHealing = target.GetUnit ().Health.GetValue () - prev_hp;
 
 		AbilityAnimations.PushHealAnimation (target.GetUnit (), realHealing);
