@@ -67,7 +67,7 @@ class StandardAttack : ActiveAbility
 		if (level >= 7) {
 			percent = 15;
 		}
-		return UnityEngine.Random.Range (0, 100) <= percent;
+		return UnityEngine.Random.Range (0, 100) < percent;
 	}
 
 	public bool RollUnendingRage(BaseUnit user){
