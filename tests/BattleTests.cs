@@ -78,11 +78,14 @@ public class BattleTests : TestWorld
 	public void B2_ResumePutsHeroesBackOnTheirSavedTilesAndTheSavedTurnOwnerContinues()
 	{
 		Battle();
+		int guard = U(1, 5).ID;
+		U(1, 3).AddPassiveAbility(new InterceptedAbility(U(1, 5)));
 		Tap(2, 0);
 		Play(2);
 		Tap("EndTurnButton");
 		Engine.Reset(dataPath);
 		bfi = BattleScene.Build();
+		Assert.Contains("Ability_Passive_Intercepted;1;-1;" + guard, File.ReadAllText(Path.Combine(dataPath, "raidcraftunits.rcu")));
 		Engine.Frames(2);
 		Assert.Equal(UnitInfo.UnitType.Berserker, U(2, 0).MyType);
 		Assert.Equal(UnitInfo.UnitType.Archer, U(1, 3).MyType);
@@ -92,6 +95,9 @@ public class BattleTests : TestWorld
 		Assert.Same(berserker, U(3, 1));
 		Assert.Same(T(3, 1), berserker.GetTile());
 		Assert.False(T(2, 0).HasUnit());
+		Attribute held = Attribute.Deserialize(new Attribute(RCLocalization.RCLocalizationInput.Attribute_ActionPoints, 4, 1, 1, Attribute.ResetCondition.Turn).Serialize(";"), ";");
+		held.OnMyPlayerTurn();
+		Assert.Equal(1, held.GetValue());
 	}
 
 	[Fact]
@@ -311,11 +317,21 @@ public class BattleTests : TestWorld
 		Assert.Same(maiden, U(1, 3));
 		Assert.Equal(T(1, 3).transform.position, maiden.transform.position);
 		Assert.Contains(foe2.PassiveAbilities, p => p is DisorientatedAbility);
+		Assert.InRange(foe2.Health.GetValue(), 19, 20);
 		maiden.Health.SetValue(3);
 		Assert.Same(T(1, 5), bfi.GetSelectedTile());
 		Tap("AbilityButton1");
 		Tap(1, 3);
 		Assert.InRange(maiden.Health.GetValue(), 5, 6);
+		BaseUnit leader = U(1, 5);
+		while (leader.unitInfo.Level < 9) leader.unitInfo.Level++;
+		maiden.Health.SetValue(1);
+		BaseTile from = T(1, 5), to = T(1, 3);
+		new Encourage(from, leader).UseAbility(ref from, ref to);
+		Assert.InRange(maiden.Health.GetValue(), 6, 8);
+		maiden.Health.SetValue(8);
+		new Encourage(from, leader).UseAbility(ref from, ref to);
+		Assert.Equal(9, maiden.Health.GetValue());
 	}
 
 	[Fact]
@@ -369,6 +385,7 @@ public class BattleTests : TestWorld
 		Assert.Equal(2, foe.OnDamageTaken(4, T(1, 1), attack));
 		Assert.Equal(4, foe.OnDamageTaken(4, T(1, 1), attack, true));
 		Assert.Equal(6, attack.GetDamage(T(1, 1), T(2, 1), true));
+		Assert.Equal(6, hero.ActiveAbilities[0].GetDamage(T(1, 1), T(2, 1), true));
 		Assert.InRange(attack.GetDamage(T(1, 1), T(2, 1)), 3, 4);
 		foe.Armor.SetValue(0);
 		foe.Shield.SetValue(1);
@@ -399,6 +416,55 @@ public class BattleTests : TestWorld
 			Assert.Contains(foe2.PassiveAbilities, p => p is ArmorPiercedAbility);
 		}
 		finally { QA.QA_ROLL_TRUE = false; }
+		UnitInfo archer = U(1, 3).unitInfo, jug = U(1, 1).unitInfo;
+		while (archer.Level < 5) archer.Level++;
+		while (jug.Level < 5) jug.Level++;
+		Assert.Equal(3 * archer.normalAttack.GetMaxDamage(), new ArmorPiercingArrow(archer).GetMaxDamage());
+		Assert.Equal(2 * archer.normalAttack.GetMaxDamage(), new BurningArrow(T(1, 3), U(1, 3)).GetMaxDamage());
+		Assert.Equal(2 * jug.normalAttack.GetMaxDamage(), new DecimateArmor(jug).GetMaxDamage());
+		Assert.Equal(2 * jug.normalAttack.GetMaxDamage(), new Charge(T(1, 1), U(1, 1)).GetMaxDamage());
+	}
+
+	[Fact]
+	public void KnockbackPushesTheTargetAwayAndFromLevel7HurtsIt()
+	{
+		Duel(UnitInfo.UnitType.ShieldMaiden, Foe(1, 2), Foe(2, 1), Foe(1, 0), Foe(6, 5));
+		BaseUnit maiden = U(1, 1), up = U(1, 2), right = U(2, 1), edge = U(1, 0);
+		BaseTile from = T(1, 1), to = T(1, 2);
+		new Knockback(from, maiden).UseAbility(ref from, ref to);
+		Assert.Same(up, U(1, 3));
+		Assert.Equal(0, new Knockback(maiden.unitInfo).GetMaxDamage());
+		while (maiden.unitInfo.Level < 7) maiden.unitInfo.Level++;
+		int hp = maiden.Health.GetValue();
+		right.Health.SetValue(50);
+		to = T(2, 1);
+		new Knockback(from, maiden).UseAbility(ref from, ref to);
+		Assert.Same(right, U(3, 1));
+		Assert.Equal(hp, maiden.Health.GetValue());
+		Assert.True(right.Health.GetValue() < 50);
+		to = T(1, 0);
+		new Knockback(from, maiden).UseAbility(ref from, ref to);
+		Assert.Same(edge, U(1, 0));
+	}
+
+	[Fact]
+	public void WarSongBuffsAreTakenBackAtTheBattlesEnd()
+	{
+		foreach (System.Func<UnitInfo, PassiveAbility> buff in new System.Func<UnitInfo, PassiveAbility>[] { u => new PrepBuff1Ability(u),
+			u => new PrepBuff2Ability(u), u => new PrepBuff3Ability(u), u => new PrepBuff4Ability(u), u => new PrepBuff5Ability(u) })
+		{
+			UnitInfo hurt = new UnitInfo(IDManager.GetUnitID(), Std), whole = new UnitInfo(IDManager.GetUnitID(), Std);
+			int max = hurt.normalAttack.GetMaxDamage(), hp = whole.Health.GetValue();
+			hurt.passiveAbilities.Add(buff(hurt));
+			whole.passiveAbilities.Add(buff(whole));
+			hurt.Health.SetValue(1);
+			hurt.passiveAbilities[0].OnBattleEnd(hurt);
+			whole.passiveAbilities[0].OnBattleEnd(whole);
+			Assert.Equal(max, hurt.normalAttack.GetMaxDamage());
+			Assert.Equal(max, whole.normalAttack.GetMaxDamage());
+			Assert.Equal(hp, whole.Health.GetValue());
+			Assert.Empty(hurt.passiveAbilities);
+		}
 	}
 
 	[Fact]
