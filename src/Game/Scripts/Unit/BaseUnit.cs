@@ -891,9 +891,9 @@ public class BaseUnit : MonoBehaviour
 
         List<BaseTile> accessibleTiles = new List<BaseTile>();
         List<BaseTile> checkedTiles = new List<BaseTile>();
-        BattlefieldInstance bash = BattlefieldInstance.GetBattlefieldInstance();
+        BattlefieldInstance battlefieldInstance = BattlefieldInstance.GetBattlefieldInstance();
 
-        if ( !bash ) 
+        if ( !battlefieldInstance ) 
         {
             return accessibleTiles;
         }
@@ -901,7 +901,7 @@ public class BaseUnit : MonoBehaviour
         int cap = ActionPoints.GetValue();
 
         //Retrieve a big bag of possible tiles.
-        List<BaseTile> allPossibleTiles = bash.GetTilesInRadius( this.GetTile().GetPosition(), cap );
+        List<BaseTile> allPossibleTiles = battlefieldInstance.GetTilesInRadius( this.GetTile().GetPosition(), cap );
 
 
         checkedTiles.Clear();
