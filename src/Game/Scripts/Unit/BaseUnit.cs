@@ -962,9 +962,7 @@ public class BaseUnit : MonoBehaviour
     }
     protected List<BaseTile> GetAStarPath(BaseTile target)
     {
-        List<BaseTile> path = AStarNavigation.AStarPath(GetTile(),target,BattlefieldInstance.GetBattlefieldInstance(), this);
-
-        return path;
+        return AStarNavigation.AStarPath(GetTile(),target,BattlefieldInstance.GetBattlefieldInstance(), this);
     }
     public bool HasEnoughActionPointsToMoveTo(BaseTile target)
     {
