@@ -1269,7 +1269,7 @@ public class BaseUnit : MonoBehaviour
     /// <summary>
     /// Adds an ability to the current Unit.
     /// </summary>
-    /// <param name="obj">The ability to be added.</param>
+    /// <param name="ability">The ability to be added.</param>
     public void AddActiveAbility(ActiveAbility ability)
     {
         data.AddActiveAbility(ability);
