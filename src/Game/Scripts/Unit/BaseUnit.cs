@@ -1001,13 +1001,13 @@ public class BaseUnit : MonoBehaviour
     /// <returns>true if the level unlocks new ability, false if not</returns>
     protected bool UnlocksNewAbilityAtLevel(int lvl)
     {
-        //a-lets go thru all active abilities
+        //lets go thru all active abilities
         foreach (ActiveAbility a in ActiveAbilities)
         {
-            //b-did one of them unlock with this level?
+            //did one of them unlock with this level?
             if (a.UnlocksAtLevel(lvl))
             {
-                //d-no need to do anything else, unit has at least one ability unlocked
+                //no need to do anything else, unit has at least one ability unlocked
                 return true;
             }
         }
