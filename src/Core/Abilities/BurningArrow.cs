@@ -73,10 +73,10 @@ public class BurningArrow : ActiveAbility {
 		//iterate over all Tiles affected, get the tiles and give statuseffects
         BattlefieldInteractions bfi = BattlefieldInteractions.GetBattlefieldInteractions();
 
-        List<BaseTile> atl = bfi.GetTilesInRadius(target.GetPosition(), 1, true);
+        List<BaseTile> atl = bfi.GetTilesInRadius(target.GetPosition(), radius, true);
         foreach (BaseTile t in atl)
         {
-            TileInfliction ti = new TileInfliction(this, from.GetUnit(), 3);
+            TileInfliction ti = new TileInfliction(this, from.GetUnit(), duration);
             ti.AddTile(t);
 
             AbilityAnimations.PushActivateAnimation(ti);
@@ -84,7 +84,7 @@ public class BurningArrow : ActiveAbility {
         }
 
 		//do damage to all units in area		
-		List<BaseUnit> aul = bfi.GetUnitsInRadius(target.GetPosition(), 1, true);
+		List<BaseUnit> aul = bfi.GetUnitsInRadius(target.GetPosition(), radius, true);
 		foreach (BaseUnit u in aul) {
 			if (u.IsFriendly(from.GetUnit()))
 				continue;
@@ -130,7 +130,7 @@ public class BurningArrow : ActiveAbility {
             if (!CanUseAbility(t, u.GetTile()))
                 continue;
 
-            List<BaseUnit> splashTargets = bfi.GetUnitsInRadius(u.GetTile().GetPosition(), 1, true);
+            List<BaseUnit> splashTargets = bfi.GetUnitsInRadius(u.GetTile().GetPosition(), radius, true);
             int amount = 0;
             foreach (BaseUnit st in splashTargets)	
             {
