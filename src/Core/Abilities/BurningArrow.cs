@@ -73,8 +73,8 @@ public class BurningArrow : ActiveAbility {
 		//iterate over all Tiles affected, get the tiles and give statuseffects
         BattlefieldInteractions bfi = BattlefieldInteractions.GetBattlefieldInteractions();
 
-        List<BaseTile> atl = bfi.GetTilesInRadius(target.GetPosition(), radius, true);
-        foreach (BaseTile t in atl)
+        List<BaseTile> affectedTiles = bfi.GetTilesInRadius(target.GetPosition(), radius, true);
+        foreach (BaseTile t in affectedTiles)
         {
             TileInfliction ti = new TileInfliction(this, from.GetUnit(), duration);
             ti.AddTile(t);
@@ -84,8 +84,8 @@ public class BurningArrow : ActiveAbility {
         }
 
 		//do damage to all units in area		
-		List<BaseUnit> aul = bfi.GetUnitsInRadius(target.GetPosition(), radius, true);
-		foreach (BaseUnit u in aul) {
+		List<BaseUnit> affectedUnits = bfi.GetUnitsInRadius(target.GetPosition(), radius, true);
+		foreach (BaseUnit u in affectedUnits) {
 			if (u.IsFriendly(from.GetUnit()))
 				continue;
 
