@@ -57,7 +57,6 @@ public class BurningArrow : ActiveAbility {
 	public override void UseAbility(ref BaseTile from, ref BaseTile target, int input = 0)
 	{
         BaseUnit user = from.GetUnit();
-        string pathForFireArrow = "archer_anim/rig_grp/placementl_ctrl/root_jnt_zero/root_jnt/spine01_jnt_zero/spine01_jnt/spine02_jnt_zero/spine02_jnt/R_clavicle_jnt_zero/R_clavicle_jnt/R_shoulders_jnt/R_elbow_jnt/R_wist_jnt/R_weapon_jnt_zero/R_weapon_jnt/R_weapon_end/fireArrowFriendly";
         GameObject attackArrow = Helpers.instance.FindRecursively(user.gameObject.transform, "fireArrowFriendly");
         AbilityAnimations.PushCharacterAnimation(from.GetUnit(), "attack", attackArrow);
         AbilityAnimations.PushSleepAnimation(1.0f);
