@@ -33,12 +33,12 @@ public class InterceptedAbility : PassiveAbility {
         Debug.Log("ShielMaiden intercepted pre!");
         if (ShieldMaiden == null && SM_ID != 0)
         {
-            List<UnitInfo> lu = UnitManager.GetAllUnitsInBattle();
-            for (int i = 0; i < lu.Count; i++)
+            List<UnitInfo> unitsInBattle = UnitManager.GetAllUnitsInBattle();
+            for (int i = 0; i < unitsInBattle.Count; i++)
             {
-                if (lu[i]._id == SM_ID)
+                if (unitsInBattle[i]._id == SM_ID)
                 {
-                    ShieldMaiden = lu[i].myUnit;
+                    ShieldMaiden = unitsInBattle[i].myUnit;
                 }
             }
         }
@@ -64,10 +64,10 @@ public class InterceptedAbility : PassiveAbility {
         return base.Serialize(separator) + separator + (ReferenceEquals(ShieldMaiden, null) ? SM_ID : ShieldMaiden.ID);
     }
 
-    public void Load(int turnsToLast, int battlesToLast, int sm)
+    public void Load(int turnsToLast, int battlesToLast, int shieldMaidenId)
     {
         TurnsToLast = turnsToLast;
         BattlesToLast = battlesToLast;
-        SM_ID = sm;
+        SM_ID = shieldMaidenId;
     }
 }
