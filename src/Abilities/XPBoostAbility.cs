@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 using static RCLocalization;
 
@@ -23,6 +22,6 @@ public class XPBoostAbility : PassiveAbility {
 
     public override int OnRewardedXP(BaseTile owner, int exp)
     {
-        return Mathf.RoundToInt(Convert.ToSingle(exp) * 1.5f);
+        return Mathf.RoundToInt(exp * 1.5f);
     }
 }
