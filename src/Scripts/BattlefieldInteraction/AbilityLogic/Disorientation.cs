@@ -94,8 +94,8 @@ public class Disorientation : ActiveAbility
 			
 		BaseUnit attackedUnit = target.GetUnit ();
 
-		BaseUnit SystemUnderAttack = from.GetUnit ();
-		SystemUnderAttack.DoInflictDamage (target, this);
+		BaseUnit attackingUnit = from.GetUnit ();
+		attackingUnit.DoInflictDamage (target, this);
 
 		//If we survive we become disorientated
 		if(target.HasAttackableUnit()){
