@@ -121,11 +121,11 @@ class StandardAttack : ActiveAbility
 		return true;
 	}
 
-	public bool ArcherMultiArrowsHaveEnough(BaseTile from, int i){
+	public bool ArcherMultiArrowsHaveEnough(BaseTile from, int arrows){
 		BaseUnit user = from.GetUnit ();
 		if (user.unitInfo.type != UnitInfo.UnitType.Archer)
 			return true;
-		return user.Arrows.GetValue () >= i;
+		return user.Arrows.GetValue () >= arrows;
 	}
 
 	public override int GetDamage (BaseTile from, BaseTile to, bool critical_hit = false)
@@ -142,7 +142,7 @@ class StandardAttack : ActiveAbility
 		BattlefieldInteractions bi = BattlefieldInteractions.GetBattlefieldInteractions ();
 		float attackDurationSleep = 0.7f;
 
-		bool onlyD = true;
+		bool animateEveryAttack = true;
 
 		BaseUnit user = from.GetUnit ();
 
@@ -159,7 +159,7 @@ class StandardAttack : ActiveAbility
 			
 			RollArmorPiercingArrow (user);
 
-			if (i == 0 || onlyD) {
+			if (i == 0 || animateEveryAttack) {
 				
 				if (i == 1 && user.MyType == UnitInfo.UnitType.Berserker) {
 					if (!target.HasUnit ())
