@@ -157,6 +157,6 @@ public class Encourage : ActiveAbility
 		}
 
 		target = best_unit.GetTile ();
-		return (float)best_unit_hp_missing * 0.4f;
+		return best_unit_hp_missing * 0.4f;
 	}
 }
