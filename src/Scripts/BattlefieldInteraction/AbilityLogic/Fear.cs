@@ -62,9 +62,7 @@ public class Fear : ActiveAbility
 
 		BaseTile dest = AIStrategy.GetFurthestTileAwayFromStatic (target, from, bi);
 
-		List<BaseTile> path = AStarNavigation.AStarPath(target, dest, bi, target.GetUnit());
-
-		return path;
+		return AStarNavigation.AStarPath(target, dest, bi, target.GetUnit());
 	}
 
 	public static void DoFearing (ref BaseTile from, ref BaseTile target)
