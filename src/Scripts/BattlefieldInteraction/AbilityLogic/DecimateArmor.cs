@@ -27,7 +27,7 @@ public class DecimateArmor : ActiveAbility
 		minRange = 1;
 		maxRange = 1;
 
-		if ((u != false && u.GetLevel() >= DoubleDamageLevel) || (ui != null && ui.Level >= DoubleDamageLevel)) {
+		if ((u && u.GetLevel() >= DoubleDamageLevel) || (ui != null && ui.Level >= DoubleDamageLevel)) {
 			ScaleDamage (2f);
 		}
 	}

@@ -30,9 +30,9 @@ public class Disorientation : ActiveAbility
 		levelRequirement = 2;
 		abilityTarget = AbilityTarget.EnemyUnit;
 
-		if ((u != false && u.GetLevel () < DisorientationDealsHalfDamageLevel) || (ui != null && ui.Level < DisorientationDealsHalfDamageLevel)) {
+		if ((u && u.GetLevel () < DisorientationDealsHalfDamageLevel) || (ui != null && ui.Level < DisorientationDealsHalfDamageLevel)) {
 			ScaleDamage (0.25f);
-		} else if ((u != false && u.GetLevel () < DisorientationDealsFullDamageLevel) || (ui != null && ui.Level < DisorientationDealsFullDamageLevel)) {
+		} else if ((u && u.GetLevel () < DisorientationDealsFullDamageLevel) || (ui != null && ui.Level < DisorientationDealsFullDamageLevel)) {
 			ScaleDamage (0.5f);
 		}
 

@@ -26,7 +26,7 @@ public class Knockback : ActiveAbility
 		abilityName = RCLocalization.RCLocalizationInput.Ability_Knockback;
 		levelRequirement = 5;
 
-		if ((u != false && u.GetLevel () < KnockbackDealsDamageLevel) || (ui != null && ui.Level < KnockbackDealsDamageLevel)) {
+		if ((u && u.GetLevel () < KnockbackDealsDamageLevel) || (ui != null && ui.Level < KnockbackDealsDamageLevel)) {
 			ScaleDamage (0f);
 		}
 
