@@ -1010,7 +1010,7 @@ public class BattlefieldInteractions : BattlefieldInstance
 		Debug.Log ("Team " + team + " won!!!");
 		var xpToGive = PlayerProgress.GetExpForBattle(Singleton<PlayerProgress>.instance.CurrentBattle);
 
-		var goldToGive = PlayerProgress.GetGoldForBattle(Singleton<PlayerProgress>.instance.CurrentBattle);;
+		var goldToGive = PlayerProgress.GetGoldForBattle(Singleton<PlayerProgress>.instance.CurrentBattle);
 
 
 		if (Singleton<PlayerProgress>.instance && team == UnitInfo.Teams.Friendly)
