@@ -1018,12 +1018,12 @@ public class BattlefieldInteractions : BattlefieldInstance
 		}
 		else if(UnitManager.GetAllEnemyUnits().Count > 0){
 
-			var deadUnitsInEnemyTunits = UnitManager.GetAllEnemyUnits().FindAll(p => p.healthStatus == UnitInfo.HealthStatus.Fallen).Count;
+			var deadUnitsInEnemyTeam = UnitManager.GetAllEnemyUnits().FindAll(p => p.healthStatus == UnitInfo.HealthStatus.Fallen).Count;
 
-			xpToGive = Mathf.CeilToInt(xpToGive* percentLoseReward* (((float) deadUnitsInEnemyTunits)/((float)UnitManager.GetAllEnemyUnits().Count)));
+			xpToGive = Mathf.CeilToInt(xpToGive* percentLoseReward* (((float) deadUnitsInEnemyTeam)/((float)UnitManager.GetAllEnemyUnits().Count)));
 			xpToGive = PlayerProgress.CalculateGoldOrExp(xpToGive, Singleton<PlayerProgress>.instance.CurrentBattle);
 
-			goldToGive = Mathf.CeilToInt(goldToGive* percentLoseReward* (((float) deadUnitsInEnemyTunits)/((float)UnitManager.GetAllEnemyUnits().Count)));
+			goldToGive = Mathf.CeilToInt(goldToGive* percentLoseReward* (((float) deadUnitsInEnemyTeam)/((float)UnitManager.GetAllEnemyUnits().Count)));
 			goldToGive = PlayerProgress.CalculateGoldOrExp(goldToGive, Singleton<PlayerProgress>.instance.CurrentBattle);
 
 		}
