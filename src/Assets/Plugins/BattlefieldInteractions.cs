@@ -838,8 +838,7 @@ public class BattlefieldInteractions : BattlefieldInstance
 
 		if (path == null)
 		{
-			string err = "A* path not found from " + from.GetPosition() + " to " + to.GetPosition();
-			Debug.Log(err);
+			Debug.Log("A* path not found from " + from.GetPosition() + " to " + to.GetPosition());
 		}
 		if (from.GetUnit().MyTeam == UnitInfo.Teams.Friendly) {
 			new Metric.CharacterPosition (to.GetPosition ().GetX(), to.GetPosition ().GetY(), from.GetUnit().GetType().ToString(), false);	
@@ -961,7 +960,6 @@ public class BattlefieldInteractions : BattlefieldInstance
 
 	public void OnTeamWin(UnitInfo.Teams team)
 	{
-		int xpToGive = 0;
 		if (teamHasWon != UnitInfo.Teams.None)
 		{
 			return;
@@ -1348,7 +1346,6 @@ public class BattlefieldInteractions : BattlefieldInstance
 
 	public bool TeamHasPlayerControlledUnits(UnitInfo.Teams team, bool default_value=false)
 	{
-		List<BaseUnit> result = new List<BaseUnit> ();
 		int cntr_num_units = 0;
 		// Loop through arrays
 		for (int i = 0, x = Tiles.GetLength(0); i < x; i++) {
