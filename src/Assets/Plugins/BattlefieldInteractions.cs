@@ -1471,7 +1471,7 @@ public class BattlefieldInteractions : BattlefieldInstance
 	{
 		List<BaseTile> tiles = GetTilesInRadius(t.GetPosition(), radius, true);
 		tiles.Remove(t);
-		tiles.RemoveAll(myt => myt.HasAttackableUnit());
+		tiles.RemoveAll(tile => tile.HasAttackableUnit());
 		return tiles[Random.Range(0, tiles.Count)];
 	}
 }
