@@ -838,8 +838,7 @@ public class BattlefieldInteractions : BattlefieldInstance
 
 		if (path == null)
 		{
-			string err = "A* path not found from " + from.GetPosition() + " to " + to.GetPosition();
-			Debug.Log(err);
+			Debug.Log("A* path not found from " + from.GetPosition() + " to " + to.GetPosition());
 		}
 		if (from.GetUnit().MyTeam == UnitInfo.Teams.Friendly) {
 			new Metric.CharacterPosition (to.GetPosition ().GetX(), to.GetPosition ().GetY(), from.GetUnit().GetType().ToString(), false);	
@@ -961,7 +960,6 @@ public class BattlefieldInteractions : BattlefieldInstance
 
 	public void OnTeamWin(UnitInfo.Teams team)
 	{
-		int xpToGive = 0;
 		if (teamHasWon != UnitInfo.Teams.None)
 		{
 			return;
@@ -1010,7 +1008,7 @@ public class BattlefieldInteractions : BattlefieldInstance
 		Debug.Log ("Team " + team + " won!!!");
 		var xpToGive = PlayerProgress.GetExpForBattle(Singleton<PlayerProgress>.instance.CurrentBattle);
 
-		var goldToGive = PlayerProgress.GetGoldForBattle(Singleton<PlayerProgress>.instance.CurrentBattle);;
+		var goldToGive = PlayerProgress.GetGoldForBattle(Singleton<PlayerProgress>.instance.CurrentBattle);
 
 
 		if (Singleton<PlayerProgress>.instance && team == UnitInfo.Teams.Friendly)
@@ -1018,12 +1016,12 @@ public class BattlefieldInteractions : BattlefieldInstance
 		}
 		else if(UnitManager.GetAllEnemyUnits().Count > 0){
 
-			var deadUnitsInEnemyTunits = UnitManager.GetAllEnemyUnits().FindAll(p => p.healthStatus == UnitInfo.HealthStatus.Fallen).Count;
+			var deadUnitsInEnemyTeam = UnitManager.GetAllEnemyUnits().FindAll(p => p.healthStatus == UnitInfo.HealthStatus.Fallen).Count;
 
-			xpToGive = Mathf.CeilToInt(xpToGive* percentLoseReward* (((float) deadUnitsInEnemyTunits)/((float)UnitManager.GetAllEnemyUnits().Count)));
+			xpToGive = Mathf.CeilToInt(xpToGive* percentLoseReward* (((float) deadUnitsInEnemyTeam)/((float)UnitManager.GetAllEnemyUnits().Count)));
 			xpToGive = PlayerProgress.CalculateGoldOrExp(xpToGive, Singleton<PlayerProgress>.instance.CurrentBattle);
 
-			goldToGive = Mathf.CeilToInt(goldToGive* percentLoseReward* (((float) deadUnitsInEnemyTunits)/((float)UnitManager.GetAllEnemyUnits().Count)));
+			goldToGive = Mathf.CeilToInt(goldToGive* percentLoseReward* (((float) deadUnitsInEnemyTeam)/((float)UnitManager.GetAllEnemyUnits().Count)));
 			goldToGive = PlayerProgress.CalculateGoldOrExp(goldToGive, Singleton<PlayerProgress>.instance.CurrentBattle);
 
 		}
@@ -1348,7 +1346,6 @@ public class BattlefieldInteractions : BattlefieldInstance
 
 	public bool TeamHasPlayerControlledUnits(UnitInfo.Teams team, bool default_value=false)
 	{
-		List<BaseUnit> result = new List<BaseUnit> ();
 		int cntr_num_units = 0;
 		// Loop through arrays
 		for (int i = 0, x = Tiles.GetLength(0); i < x; i++) {
@@ -1474,7 +1471,7 @@ public class BattlefieldInteractions : BattlefieldInstance
 	{
 		List<BaseTile> tiles = GetTilesInRadius(t.GetPosition(), radius, true);
 		tiles.Remove(t);
-		tiles.RemoveAll(myt => myt.HasAttackableUnit());
+		tiles.RemoveAll(tile => tile.HasAttackableUnit());
 		return tiles[Random.Range(0, tiles.Count)];
 	}
 }
