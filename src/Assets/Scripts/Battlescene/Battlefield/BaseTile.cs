@@ -29,7 +29,7 @@ public class BaseTile : MonoBehaviour
 	[HideInInspector]
 	public int F;
 
-#region Unity348th
+#region Unity
 	// Use this for initialization
 	void Start()
 	{
