@@ -236,7 +236,7 @@ public class BaseTile : MonoBehaviour
 		if (ArrowsOnTile == null)
 			ArrowsOnTile = new List<GameObject>();
 
-		GetArrowPrefab ();
+		LoadArrowPrefab ();
 
 		if (ArrowPrefab != null) {
 			for (int i = 0; i < count; i++) {
@@ -249,7 +249,7 @@ public class BaseTile : MonoBehaviour
 		friendlyArrowsOnTile += count;
 	}
 
-	public void GetArrowPrefab() {
+	public void LoadArrowPrefab() {
 		if (ArrowPrefab != null) {
 			return;
 		}
