@@ -463,9 +463,7 @@ public class BattlefieldInstance : MonoBehaviour
 		if(pos.GetY() >= SizeY || pos.GetY() < 0)
 			return null;
 		
-		BaseTile Tile = Tiles[pos.GetX(),pos.GetY()];
-		
-		return Tile;
+		return Tiles[pos.GetX(),pos.GetY()];
 	}
 	
 	public BaseUnit GetUnit(TPosition pos)
