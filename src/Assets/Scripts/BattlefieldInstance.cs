@@ -301,7 +301,7 @@ public class BattlefieldInstance : MonoBehaviour
 			return;
 		}
 		
-		List<float> DifferentYPos = new List<float>();
+		List<float> DifferentPositions = new List<float>();
 		
 		foreach(BaseTile Tile in AllTiles)
 		{
@@ -310,7 +310,7 @@ public class BattlefieldInstance : MonoBehaviour
 			bool AlreadyIncluded = false;
 			
 			// Check if we've already seen this tile in our loop (we need to get the number of different tiles)
-			foreach(float OtherY in DifferentYPos)
+			foreach(float OtherY in DifferentPositions)
 			{
 				if(y >= OtherY-Epsilon && y <= OtherY+Epsilon)
 				{
@@ -325,11 +325,11 @@ public class BattlefieldInstance : MonoBehaviour
 			if(Debugging)
 				Debug.Log("Found unique Y tile: "+y.ToString());
 			
-			DifferentYPos.Add(y);
+			DifferentPositions.Add(y);
 			SizeY ++;
 		}
 		
-		DifferentYPos.Clear();
+		DifferentPositions.Clear();
 		
 		foreach(BaseTile Tile in AllTiles)
 		{
@@ -338,7 +338,7 @@ public class BattlefieldInstance : MonoBehaviour
 			bool AlreadyIncluded = false;
 			
 			// Check if we've already seen this tile in our loop (we need to get the number of different tiles)
-			foreach(float OtherX in DifferentYPos)
+			foreach(float OtherX in DifferentPositions)
 			{
 				if(x >= OtherX-Epsilon && x <= OtherX+Epsilon)
 				{
@@ -350,7 +350,7 @@ public class BattlefieldInstance : MonoBehaviour
 			if(AlreadyIncluded)
 				continue;
 			
-			DifferentYPos.Add(x);
+			DifferentPositions.Add(x);
 			SizeX ++;
 		}
 		
