@@ -376,7 +376,7 @@ public class BattlefieldInstance : MonoBehaviour
 		if(Debugging)
 			Debug.Log("Tile dimensions: ["+DX.ToString()+", "+DY.ToString()+"]");
 		
-		int Id = 0;
+		int TileCount = 0;
 		
 		// Brute force sort our tiles into our safe store
 		for(int x = 0;x < SizeX;x++)
@@ -407,14 +407,14 @@ public class BattlefieldInstance : MonoBehaviour
 					Tile.SetPosition(new TPosition(x,y));
 					
 					Tiles[x,y] = Tile;
-					Id ++;
+					TileCount ++;
 					break;
 				}
 			}
 		}
 		
 		if(Debugging)
-			Debug.Log("Found "+Id.ToString()+" tiles in scene ("+SizeX.ToString()+" x "+SizeY.ToString()+")!");
+			Debug.Log("Found "+TileCount.ToString()+" tiles in scene ("+SizeX.ToString()+" x "+SizeY.ToString()+")!");
 	}
 	
 	private BaseTile CreateTile(TPosition pos)
