@@ -263,14 +263,14 @@ public class TutorialGUI : Singleton<TutorialGUI>
 	{
 		if (ArrowParent != null)
 		{
-			float b = .4f;
+			float bobHeight = .4f;
 			ArrowTime += TimeWrapper.DeltaTime() * 5f;
-			ArrowParent.transform.position = ArrowInitialPosition + Mathf.Sin(ArrowTime) * Vector3.up * b;
+			ArrowParent.transform.position = ArrowInitialPosition + Mathf.Sin(ArrowTime) * Vector3.up * bobHeight;
 
 			Vector3 scale = new Vector3(1, 1, 1);
-			float l = Mathf.Sin(ArrowTime) * .1f;
-			scale.y *= (1 + l);
-			scale.x *= (1.1f - l);
+			float stretch = Mathf.Sin(ArrowTime) * .1f;
+			scale.y *= (1 + stretch);
+			scale.x *= (1.1f - stretch);
 			scale.z *= scale.x;
 			ArrowParent.transform.localScale = scale;
 		}
