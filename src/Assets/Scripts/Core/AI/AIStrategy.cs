@@ -177,24 +177,24 @@ public abstract class AIStrategy
         if (emulate)
             MyTile.SetEmulatedUnit(MyUnit);
 
-        BaseUnit d = null;
-        foreach(BaseUnit Targets in otherTeamsUnits)
+        BaseUnit dangerUnit = null;
+        foreach(BaseUnit enemy in otherTeamsUnits)
         {
-            if (Targets.GetTeam() == MyUnit.GetTeam())
+            if (enemy.GetTeam() == MyUnit.GetTeam())
                 continue;
 
-            if (System.Object.ReferenceEquals(Targets.NormalAttack, null))
+            if (System.Object.ReferenceEquals(enemy.NormalAttack, null))
                 continue;
 
-            if (!Targets.NormalAttack.CanUseAbility(Targets.GetTile(), MyTile))
+            if (!enemy.NormalAttack.CanUseAbility(enemy.GetTile(), MyTile))
                 continue;
 
-            d = Targets;
+            dangerUnit = enemy;
             break;
         }
         if (emulate)
             MyTile.SetEmulatedUnit(null);
-        return d;
+        return dangerUnit;
     }
 
     protected BaseTile GetFurthestTileAwayFrom(BaseTile user, BaseTile target, BattlefieldInteractions bfi, bool avoidAllVunerableTiles = false, bool OnlyAttackableTiles = false)
