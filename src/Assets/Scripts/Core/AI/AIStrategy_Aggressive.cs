@@ -18,11 +18,11 @@ public class AIStrategy_Aggressive : AIStrategy
             dangerUnit = GetAnyEnemyUnitInDangerousRange(u.GetTile(), u, bfi);
             if (dangerUnit)
             {
-                BaseTile closestTile = GetFurthestTileAwayFrom(u.GetTile(), dangerUnit.GetTile(), bfi, true, true);
+                BaseTile furthestTile = GetFurthestTileAwayFrom(u.GetTile(), dangerUnit.GetTile(), bfi, true, true);
 
-                if (closestTile)
+                if (furthestTile)
                 {
-                    bfi.OnCommandMove(u.GetTile(), closestTile);
+                    bfi.OnCommandMove(u.GetTile(), furthestTile);
                     return true;
                 }
             }
