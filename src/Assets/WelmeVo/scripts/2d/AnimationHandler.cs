@@ -79,24 +79,24 @@ public class AnimationHandler : MonoBehaviour
     {
         if (animation != null)
         {
-            string[] k = new string[animation.GetClipCount()];
+            string[] clipNames = new string[animation.GetClipCount()];
             int i = 0;
             foreach (AnimationState state in animation)
             {
-                k[i++] = state.name;
+                clipNames[i++] = state.name;
             }
             states = new AnimationState[animation.GetClipCount()];
             for (int a = 0; a < animation.GetClipCount(); a++)
             {
-                if (animation[k[a]] == null)
+                if (animation[clipNames[a]] == null)
                     continue;
 
-                if (animation[k[a]].name.ToLower().Contains("idle"))
+                if (animation[clipNames[a]].name.ToLower().Contains("idle"))
                 {
                     idleIndex = a;
-                    currentState = animation[k[idleIndex]];
+                    currentState = animation[clipNames[idleIndex]];
                 }
-                states[a] = animation[k[a]];
+                states[a] = animation[clipNames[a]];
             }
         }
     }
