@@ -284,9 +284,7 @@ public class ScriptedSequences : MonoBehaviour {
 
 	System.Collections.IEnumerator OnWaitExpired(float duration) {
 		if(duration > 0) {
-			float wd = duration;
-			duration = 0;
-			yield return new WaitForSeconds(wd);
+			yield return new WaitForSeconds(duration);
 		}
 
 		BattlefieldInteractions bfi = BattlefieldInteractions.GetBattlefieldInteractions();
