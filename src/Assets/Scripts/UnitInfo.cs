@@ -488,8 +488,7 @@ public class UnitInfo
     // Only used for debugging purposes; prints identificatory information about unit.
     public override string ToString()
     {
-        string msg = unitName + "\nid " + _id;
-        return msg;
+        return unitName + "\nid " + _id;
     }
 
     //Timer that keeps track of when when unit is done resting.

@@ -165,7 +165,6 @@ public class NameGenerator
 	{
 		FillRecords ();
 
-		string FirstName = GetFirstName (type, isFemale);
-		return FirstName;
+		return GetFirstName (type, isFemale);
 	}
 }

@@ -368,8 +368,7 @@ public class PlayerProgress : Singleton<PlayerProgress>
 	/// <returns>Exp needed to reach the specified level</returns>
 	public int CalculateExpForLevel(int level)
 	{
-		int lvl = (level - 1) * 120;
-		return lvl;
+		return (level - 1) * 120;
 	}
 
 	/// <summary>
