@@ -22,14 +22,14 @@ public class FlagSelection : MonoBehaviour {
     {
         if (touchGesture.gameObject == gameObject)
         {
-            int lang = 0;
+            RCLocalization.LocalizationLanguage lang = RCLocalization.LocalizationLanguage.English;
 
             if (thisLanguage == Language.DK)
             {
-                lang = 1;
+                lang = RCLocalization.LocalizationLanguage.Danish;
             }
             
-            RCLocalization.SetCurrentLanguage((RCLocalization.LocalizationLanguage)lang);
+            RCLocalization.SetCurrentLanguage(lang);
             Camera.main.cullingMask = 1024;
             Application.LoadLevel("Tutorial");
         }
