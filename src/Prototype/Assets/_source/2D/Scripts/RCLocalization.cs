@@ -585,23 +585,23 @@ public class RCLocalization {
 
 	public static string GetString(RCLocalizationInput input) {
 
-		RCLocalization i = GetInstance ();
+		RCLocalization localization = GetInstance ();
 
 		string res;
-		if (!i.dictionary [(int)i.currentLanguage].TryGetValue (input, out res)) {
+		if (!localization.dictionary [(int)localization.currentLanguage].TryGetValue (input, out res)) {
 			res = "UNABLE TO GET INPUT " + input.ToString().ToUpper () + "!!";
 		}
 		return res;
 	}
 
-	public static void SetCurrentLanguage (LocalizationLanguage l)
+	public static void SetCurrentLanguage (LocalizationLanguage language)
 	{
-        PlayerPrefs.SetInt("Language", (int)l);
-        RCLocalization i = GetInstance();
+        PlayerPrefs.SetInt("Language", (int)language);
+        RCLocalization localization = GetInstance();
 
-        if (i.currentLanguage != l)
+        if (localization.currentLanguage != language)
         {
-            i.currentLanguage = l;
+            localization.currentLanguage = language;
 
             if (OnChangedLanguage != null)
             {
