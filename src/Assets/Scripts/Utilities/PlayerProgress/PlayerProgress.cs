@@ -557,10 +557,10 @@ public class PlayerProgress : Singleton<PlayerProgress>
 			OnPlayerProgressLoaded();
 	}
 
-	private Dictionary<int, CompletedBattle> LoadCompletedBattles(string p)
+	private Dictionary<int, CompletedBattle> LoadCompletedBattles(string completedBattlesData)
 	{
 		Dictionary<int, CompletedBattle> ret = new Dictionary<int, CompletedBattle>();
-		string[] split = p.Split (new string[]{level1Separator}, StringSplitOptions.RemoveEmptyEntries);
+		string[] split = completedBattlesData.Split (new string[]{level1Separator}, StringSplitOptions.RemoveEmptyEntries);
 		foreach (string battle in split)
 		{
 			List<string> data = battle.Split (new string[]{level2Separator}, StringSplitOptions.RemoveEmptyEntries).ToList ();
