@@ -397,35 +397,35 @@ public class UnitInfo
         var list = serializedUInfos.Split(new string[] { level0Seperator }, StringSplitOptions.RemoveEmptyEntries).ToList();
         foreach (string s in list)
         {
-            int x = 1; // field index
+            int fieldIndex = 1;
             string[] serializedUnitInfo = s.Split(new string[] { level1Separator },
                 StringSplitOptions.RemoveEmptyEntries);
 
             var unit = new UnitInfo(IDManager.GetUnitID(),
-                (UnitType)Enum.Parse(typeof(UnitType), serializedUnitInfo[x++]))
+                (UnitType)Enum.Parse(typeof(UnitType), serializedUnitInfo[fieldIndex++]))
             {
                 healthStatus =
-                    (HealthStatus)Enum.Parse(typeof(HealthStatus), serializedUnitInfo[x++]),
+                    (HealthStatus)Enum.Parse(typeof(HealthStatus), serializedUnitInfo[fieldIndex++]),
                 myTeam =
-                    (Teams)Enum.Parse(typeof(Teams), serializedUnitInfo[x++]),
-                unitName = serializedUnitInfo[x++],
-                inBattle = serializedUnitInfo[x++] == "1" ? true : false,
-                controlledByAI = serializedUnitInfo[x++] == "1" ? true : false,
-                chosenForBattle = serializedUnitInfo[x++] == "1" ? true : false,
-                Health = Attribute.Deserialize(serializedUnitInfo[x++], level2Separator),
-                ActionPoints = Attribute.Deserialize(serializedUnitInfo[x++], level2Separator),
-                Armor = Attribute.Deserialize(serializedUnitInfo[x++], level2Separator),
-                Shield = Attribute.Deserialize(serializedUnitInfo[x++], level2Separator),
-                nickName = serializedUnitInfo[x++] != notPresent ? serializedUnitInfo[(x - 1)] : null,
-                level = Convert.ToInt32(serializedUnitInfo[x++]),
-                experiencePoints = Convert.ToInt32(serializedUnitInfo[x++]),
-                xCoord = Convert.ToInt32(serializedUnitInfo[x++]),
-                yCoord = Convert.ToInt32(serializedUnitInfo[x++]),
-                isResting = serializedUnitInfo[x++] == "1" ? true : false
+                    (Teams)Enum.Parse(typeof(Teams), serializedUnitInfo[fieldIndex++]),
+                unitName = serializedUnitInfo[fieldIndex++],
+                inBattle = serializedUnitInfo[fieldIndex++] == "1" ? true : false,
+                controlledByAI = serializedUnitInfo[fieldIndex++] == "1" ? true : false,
+                chosenForBattle = serializedUnitInfo[fieldIndex++] == "1" ? true : false,
+                Health = Attribute.Deserialize(serializedUnitInfo[fieldIndex++], level2Separator),
+                ActionPoints = Attribute.Deserialize(serializedUnitInfo[fieldIndex++], level2Separator),
+                Armor = Attribute.Deserialize(serializedUnitInfo[fieldIndex++], level2Separator),
+                Shield = Attribute.Deserialize(serializedUnitInfo[fieldIndex++], level2Separator),
+                nickName = serializedUnitInfo[fieldIndex++] != notPresent ? serializedUnitInfo[fieldIndex - 1] : null,
+                level = Convert.ToInt32(serializedUnitInfo[fieldIndex++]),
+                experiencePoints = Convert.ToInt32(serializedUnitInfo[fieldIndex++]),
+                xCoord = Convert.ToInt32(serializedUnitInfo[fieldIndex++]),
+                yCoord = Convert.ToInt32(serializedUnitInfo[fieldIndex++]),
+                isResting = serializedUnitInfo[fieldIndex++] == "1" ? true : false
             };
             if (unit.isResting)
             {
-                unit.restStartTime = DateTime.FromBinary(Convert.ToInt64(serializedUnitInfo[x]));
+                unit.restStartTime = DateTime.FromBinary(Convert.ToInt64(serializedUnitInfo[fieldIndex]));
                 unit.chosenForBattle = false;
                 if (Singleton<CoRoutiner>.instance != null)
                 {
@@ -433,19 +433,19 @@ public class UnitInfo
                 }
             }
 
-            unit.fallen = serializedUnitInfo[++x] == "1" ? true : false;
-            unit.roundNumber = Convert.ToInt32(serializedUnitInfo[++x]);
+            unit.fallen = serializedUnitInfo[++fieldIndex] == "1" ? true : false;
+            unit.roundNumber = Convert.ToInt32(serializedUnitInfo[++fieldIndex]);
             #region AbilityDeserialization
-            if (serializedUnitInfo[++x] != notPresent)
+            if (serializedUnitInfo[++fieldIndex] != notPresent)
             {
-                unit.normalAttack = ActiveAbility.Deserialize(serializedUnitInfo[x],
+                unit.normalAttack = ActiveAbility.Deserialize(serializedUnitInfo[fieldIndex],
                     level2Separator, unit);
                 unit.normalAttack.Init(null, null, unit);
             }
-            if (serializedUnitInfo[++x] != notPresent)
+            if (serializedUnitInfo[++fieldIndex] != notPresent)
             {
                 string[] abilitySerPieces =
-                    serializedUnitInfo[x].Split(new string[] { level2Separator },
+                    serializedUnitInfo[fieldIndex].Split(new string[] { level2Separator },
                         StringSplitOptions.RemoveEmptyEntries);
                 foreach (string abilitySerPiece in abilitySerPieces)
                 {
@@ -455,9 +455,9 @@ public class UnitInfo
                     unit.AddActiveAbility(ab);
                 }
             }
-            if (serializedUnitInfo[++x] != notPresent)
+            if (serializedUnitInfo[++fieldIndex] != notPresent)
             {
-                string[] passiveAbilityPieces = serializedUnitInfo[x].Split(new string[] { level2Separator },
+                string[] passiveAbilityPieces = serializedUnitInfo[fieldIndex].Split(new string[] { level2Separator },
                     StringSplitOptions.RemoveEmptyEntries);
                 foreach (string passiveAbilityPiece in passiveAbilityPieces)
                 {
