@@ -341,7 +341,7 @@ public class UnitInfo
         serialized += (u.isResting ? "1" : "0") + "|";
         serialized += (u.isResting ? u.restStartTime.ToBinary().ToString() : (notPresent)) + "|";
         serialized += (u.fallen ? "1" : "0") + "|";
-        serialized += u.roundNumber + "|"; // byte 20 (0-indexed)
+        serialized += u.roundNumber + "|"; // field 20 (0-indexed)
         #region AbilitySerialization
         serialized += "|"; // must be followed up by abilities, always happens in this implementation
         // NormalAttack
