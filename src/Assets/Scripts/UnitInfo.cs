@@ -339,7 +339,7 @@ public class UnitInfo
         serialized += u.xCoord + "|"; // 15
         serialized += u.yCoord + "|";
         serialized += (u.isResting ? "1" : "0") + "|";
-        serialized += (u.isResting ? u.restStartTime.ToBinary().ToString() : (notPresent)) + "|";
+        serialized += (u.isResting ? u.restStartTime.ToBinary().ToString() : notPresent) + "|";
         serialized += (u.fallen ? "1" : "0") + "|";
         serialized += u.roundNumber + "|"; // field 20 (0-indexed)
         #region AbilitySerialization
@@ -475,7 +475,7 @@ public class UnitInfo
             reserialized += GenerateSaveString(ui) + level0Seperator;
         }
         File.WriteAllText(location, reserialized);
-        return (deserialized);
+        return deserialized;
     }
 
     // Removes all saved unit data by emptying the save file.

@@ -107,9 +107,9 @@ public class UnitManager : Singleton<UnitManager>
     public static void UpdateUnit(UnitInfo unit)
     {
 
-        if (instance.units.Find(x => x._id == (unit._id)) != null)
+        if (instance.units.Find(x => x._id == unit._id) != null)
         {
-            UnRegisterUnit(instance.units.Find(x => x._id == (unit._id)));
+            UnRegisterUnit(instance.units.Find(x => x._id == unit._id));
             RegisterUnit(unit);
         }
         else
