@@ -88,7 +88,7 @@ public class CharactersInBattle : MonoBehaviour
 			{
 				if(UnitManager.GetAllFriendlyUnitsInBattle()[i].Health.GetBaseValue()>0)
 				{
-					healthBars[i].sliderValue = (float)(UnitManager.GetAllFriendlyUnitsInBattle()[i].Health.GetValue() / (float)UnitManager.GetAllFriendlyUnitsInBattle()[i].Health.GetBaseValue());
+					healthBars[i].sliderValue = UnitManager.GetAllFriendlyUnitsInBattle()[i].Health.GetValue() / (float)UnitManager.GetAllFriendlyUnitsInBattle()[i].Health.GetBaseValue();
 				}
 				else
 				{
