@@ -324,7 +324,7 @@ public class VictoryScreen : Singleton<VictoryScreen>
         {
             if (i < StaticInfo.GetUnitsInBattle().Count)
             {
-                if (StaticInfo.GetUnitsInBattle()[i].Level < speedNextDelay)
+                if (StaticInfo.GetUnitsInBattle()[i].Level < 10)
                 {
                     unitLevels[i].sliderValue
                         = ((float)StaticInfo.GetUnitsInBattle()[i].ExperiencePoints / (float)StaticInfo.GetUnitsInBattle()[i].GetXPRequiredTolevel(StaticInfo.GetUnitsInBattle()[i].Level + 1));
