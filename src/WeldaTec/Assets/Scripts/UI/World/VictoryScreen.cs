@@ -423,12 +423,12 @@ public class VictoryScreen : Singleton<VictoryScreen>
 
     void GiveExpToUnits()
     {
-        bool inLoop = expLeft - speed < 0;
+        bool lastStep = expLeft - speed < 0;
         List<UnitInfo> units = StaticInfo.GetUnitsInBattle();
         for (int i = 0; i < units.Count; i++)
         {
             int prevLevel = units[i].Level;
-            units[i].ExperiencePoints += (inLoop) ? expLeft : speed;
+            units[i].ExperiencePoints += (lastStep) ? expLeft : speed;
             if (units[i].Level > prevLevel)
             {
                 UpdateFrame(units[i].Level, i);
@@ -438,7 +438,7 @@ public class VictoryScreen : Singleton<VictoryScreen>
                 = ((float)units[i].ExperiencePoints / (float)units[i].GetXPRequiredTolevel(units[i].Level + 1));
         }
 
-        expLeft -= (inLoop) ? expLeft : speed;
+        expLeft -= (lastStep) ? expLeft : speed;
         if (expLeft <= 0)
         {
             stage++;
