@@ -300,23 +300,23 @@ public class CharacterInfoScreen : MonoBehaviour
 	{
 		Debug.Log (initial);
 
-		string initial2 = "";
+		string wrapped = "";
 		int charCount = 0;
 		string[] words = initial.Split(' ');
 		foreach(string s in words)
 		{
-			initial2 += (s + " ");
+			wrapped += (s + " ");
 
 			charCount += s.Length + 1;
 
 			if(charCount>=26)
 			{
-				initial2 = initial2.Substring(0, initial2.Length-1);
-				initial2 += "\n";
+				wrapped = wrapped.Substring(0, wrapped.Length-1);
+				wrapped += "\n";
 				charCount = 0;
 			}
 		}
-		Debug.Log (initial2);
-		return initial2;
+		Debug.Log (wrapped);
+		return wrapped;
 	}
 }
