@@ -13,7 +13,7 @@ public class CheckUICheckbox : MonoBehaviour
 		Singleton<TouchEventHandler>.instance.TouchEvent += Clicked;
 		
 		if(RCLocalization.GetCurrentLanguage() == RCLocalization.LocalizationLanguage.Danish && owner.name == "Dansk"
-			|| (int)RCLocalization.GetCurrentLanguage() == 0 && owner.name == "English")
+			|| RCLocalization.GetCurrentLanguage() == RCLocalization.LocalizationLanguage.English && owner.name == "English")
 		{
 			cbox.isChecked = true;
 		}else{

@@ -27,7 +27,7 @@ public class BuyBoostAllDescribtion : MonoBehaviour
 	void instance_UnitsLoadedEvent ()
 	{
 		units = UnitManager.GetAllFriendlyUnits().Count;
-		costLabel.text = (cost * UnitManager.GetAllFriendlyUnits().Count) + " " + RCLocalization.GetString(RCLocalization.RCLocalizationInput.Currency_Premium) + (RCLocalization.GetCurrentLanguage() == 0 ? cost > 1 ? "s" : string.Empty : string.Empty);
+		costLabel.text = (cost * UnitManager.GetAllFriendlyUnits().Count) + " " + RCLocalization.GetString(RCLocalization.RCLocalizationInput.Currency_Premium) + (RCLocalization.GetCurrentLanguage() == RCLocalization.LocalizationLanguage.English ? cost > 1 ? "s" : string.Empty : string.Empty);
 		describtionLabel.text =  (english ? "Boost ALL\nheroes the next\n" + battles + " battles." : "Boost ALLE\nhelte de næste\n" + battles + " kampe.");
 	}
 	
