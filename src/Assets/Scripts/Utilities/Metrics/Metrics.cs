@@ -56,8 +56,8 @@ public class Metric
     /// </summary>
     /// <param name="typePayment">Type payment.</param>
     /// <param name="price">Price.</param>
-    /// <param name="itee">Itee.</param>
-    public virtual void BuyItem(string typePayment, int price, string itee)
+    /// <param name="item">Item.</param>
+    public virtual void BuyItem(string typePayment, int price, string item)
     {
     }
 
