@@ -20,7 +20,6 @@ public class ToggleSoundCheckBox : MonoBehaviour
     {
         if((g.gameObject == owner) && (g.gestureType == GestureType.Tap))
         {
-            cbox.isChecked = cbox.isChecked;
             if(owner.name == "Sound")
             {
                 if(cbox.isChecked)
