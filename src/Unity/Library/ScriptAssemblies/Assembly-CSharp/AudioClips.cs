@@ -5,9 +5,9 @@ public class AudioClips : Singleton<AudioClips>
 {
 	public bool debug;
 	public Audio[] audios = new Audio[0];
-	int width;
-	float x = 125;
-	float y = 30;
+	int columns;
+	float buttonWidth = 125;
+	float buttonHeight = 30;
 
 	void Awake ()
 	{
@@ -27,13 +27,13 @@ public class AudioClips : Singleton<AudioClips>
 	public void OnGUI ()
 	{
 		if (debug) {
-			width = Screen.width / 125;
-			x = Screen.width / width;
+			columns = Screen.width / 125;
+			buttonWidth = Screen.width / columns;
 			for (int i = 0; i < audios.Length; i++) {
-				if (GUI.Button (new Rect (i % width * x,
-								i / width * y,
-								x + (((i + 1) % width) == 0 ? Screen.width % width : 0),
-								y), audios [i].key)) {
+				if (GUI.Button (new Rect (i % columns * buttonWidth,
+								i / columns * buttonHeight,
+								buttonWidth + (((i + 1) % columns) == 0 ? Screen.width % columns : 0),
+								buttonHeight), audios [i].key)) {
 					audios [i].Play ();
 				}
 			}
