@@ -23,11 +23,11 @@ public class GlobalBuffScreen : Singleton<GlobalBuffScreen> {
 		healthLabel = transform.GetChild(2).GetChild(2).GetChild(3).GetComponent<UILabel>();
 		armorLabel = transform.GetChild(2).GetChild(2).GetChild(5).GetComponent<UILabel>();
 
-		Singleton<UnitManager>.instance.UnitsLoadedEvent += Event;
+		Singleton<UnitManager>.instance.UnitsLoadedEvent += instance_UnitsLoadedEvent;
 	}
 
 
-	private void Event () {
+	private void instance_UnitsLoadedEvent () {
 
 		int playerLevel = Singleton<PlayerProgress>.instance.Level;
 
