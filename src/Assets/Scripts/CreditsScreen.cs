@@ -5,11 +5,11 @@ public class CreditsScreen : MonoBehaviour
 {
 	bool IsVisible = false;
 	
-	void SetLayer(string lay)
+	void SetLayer(string layerName)
 	{
-		gameObject.layer = LayerMask.NameToLayer(lay);
+		gameObject.layer = LayerMask.NameToLayer(layerName);
 		foreach(Transform t in transform)
-			t.gameObject.layer = LayerMask.NameToLayer(lay);
+			t.gameObject.layer = LayerMask.NameToLayer(layerName);
 	}
 	
 	//Call this to make the screen visible and update it
