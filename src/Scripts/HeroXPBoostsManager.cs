@@ -31,10 +31,10 @@ public class HeroXPBoostsManager : Singleton<HeroXPBoostsManager> {
 	
 	
 	
-	private static void SwitchToPage(GameObject me){
+	private static void SwitchToPage(GameObject page){
 		
 		foreach(GameObject go in Singleton<HeroXPBoostsManager>.instance.pages){
-			if(go == me){
+			if(go == page){
 				go.SetActive(true);
 			}else{
 				go.SetActive(false);

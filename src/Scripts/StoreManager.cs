@@ -39,10 +39,10 @@ public class StoreManager : Singleton<StoreManager> {
 	
 	
 	
-	private static void SwitchToPage(GameObject me){
+	private static void SwitchToPage(GameObject page){
 		
 		foreach(GameObject go in Singleton<StoreManager>.instance.pages){
-			if(go == me){
+			if(go == page){
 				go.SetActive(true);
 			}else{
 				go.SetActive(false);
